@@ -1,0 +1,1049 @@
+using LitJson;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Xml;
+using UnityEngine;
+using UnityEngine.UI;
+/// <summary>
+/// Drives one dialogue scene: downloads the script, builds a list of task nodes from it, then
+/// advances one node per Update once the current node reaches state 3.
+/// </summary>
+public class GalgameSampleController : MonoBehaviour
+{
+	public Text nameText;
+	public Text chatText;
+	public GameObject[] CG_Objs;
+	private int numOfCGObj;
+	public GameObject UI_parent;
+	public GameObject UI_Option1;
+	public GameObject UI_Option2;
+	public Text option1Text;
+	public Text option2Text;
+	public GameObject convUI;
+	public GameObject nameUI;
+	private const int SPEED_OF_UI = 20;
+	public bool isUIPullingDown;
+	public bool isUIPullingUp;
+	public GameObject skipUI;
+	public GameObject talkOverUI;
+	public GameObject CGTouchUI;
+	public GameObject BG;
+	public GameObject propObj;
+	public Sprite[] propSprites;
+	private int numOfPropSprites;
+	public GameObject rightTachie;
+	public GameObject leftTachie;
+	public Sprite[] tachieSprites;
+	public AudioSource[] BGMs;
+	private bool isBGMFadingOut;
+	private int taskNodeCount;
+	private int currTaskNode;
+	private bool isTriggerFirstTask;
+	private float shownConv_Y = -250f;
+	private float hiddenConv_Y = -430f;
+	private float shownName_Y = -170f;
+	private float hiddenName_Y = -350f;
+	/// <summary>
+	/// Node lookup by index scans this list, but advancing also indexes it by position, so the
+	/// script's index values are expected to match list positions starting at 0.
+	/// </summary>
+	private List<GalgameSampleController.TaskNode> listOfTaskNodes = new List<GalgameSampleController.TaskNode>();
+	/// <summary>
+	/// -1 means no track is fading; only one track can fade at a time, so a newer fade request
+	/// replaces the older one.
+	/// </summary>
+	private int currFadingOutBGM = -1;
+	private string TalkXML;
+	private string url = "http://dialogue.example/v2/story/find/all";
+	/// <summary>
+	/// Applies one node to the screen in a fixed order: CG or dialogue UI, character art, name,
+	/// line, music, prop, then options.
+	/// </summary>
+	private void TriggerTaskNode(GalgameSampleController.TaskNode taskNode)
+	{
+		if (taskNode == null)
+		{
+			return;
+		}
+		// A node with no CG brings the dialogue box back up; a node with a CG lowers the box so
+		// the picture stays unobstructed.
+		if (taskNode.CGPic == string.Empty || taskNode.CGPic == null)
+		{
+			this.ShowUI();
+		}
+		else
+		{
+			// CG names other than these two still lower the dialogue box but show no picture.
+			switch (taskNode.CGPic)
+			{
+			case "cg_1_1_1":
+				this.ShowCG(0);
+				break;
+			case "cg_1_1_2":
+				this.ShowCG(1);
+				break;
+			}
+			this.HideAllUI();
+		}
+		if (taskNode.chrPic == string.Empty || taskNode.chrPic == null)
+		{
+			this.NetaDebug("chrPic is '' or null");
+		}
+		else
+		{
+			// Unknown pose names keep the previous sprite, but the character is still made
+			// visible.
+			SpriteRenderer component = this.rightTachie.GetComponent<SpriteRenderer>();
+			if (this.tachieSprites != null)
+			{
+				switch (taskNode.chrPic)
+				{
+				case "mei_1_1_1":
+					component.sprite = this.tachieSprites[0];
+					break;
+				case "mei_1_1_2":
+					component.sprite = this.tachieSprites[1];
+					break;
+				case "mei_1_1_3":
+					component.sprite = this.tachieSprites[2];
+					break;
+				case "mei_1_1_4":
+					component.sprite = this.tachieSprites[3];
+					break;
+				}
+				this.rightTachie.SetActive(true);
+			}
+		}
+		if (taskNode.chrEffect == "movein")
+		{
+			this.EnterCharacter("xx");
+		}
+		// An empty name or line keeps the previous text on screen instead of clearing it.
+		if (taskNode.name != string.Empty && taskNode.name != null)
+		{
+			this.nameText.text = taskNode.name;
+		}
+		if (taskNode.talkText != string.Empty && taskNode.talkText != null)
+		{
+			this.chatText.text = taskNode.talkText;
+			this.convUI.SetActive(true);
+		}
+		// A node with no bgm fades out every playing track, so music must be named again on each
+		// node that should keep it.
+		if (taskNode.bgm == string.Empty || taskNode.bgm == null)
+		{
+			this.FadeOutBGM();
+		}
+		else
+		{
+			int i;
+			switch (taskNode.bgm)
+			{
+			case "bgm_1_2":
+				i = 1;
+				break;
+			case "bgm_1_3":
+				i = 2;
+				break;
+			// Any unrecognised track name falls back to track 0.
+			default:
+				i = 0;
+				break;
+			}
+			int num2 = 0;
+			while (num2 < this.BGMs.Length)
+			{
+				// The wanted track restarts at full volume only when it is silent, so repeating
+				// the same name across nodes keeps the music playing without a restart.
+				if (num2 == i)
+				{
+					if (!this.BGMs[num2].isPlaying)
+					{
+						this.BGMs[num2].volume = 1f;
+						this.BGMs[num2].Play();
+					}
+				}
+				else if (this.BGMs[num2].isPlaying)
+				{
+					this.FadeOutBGMByIndex(num2);
+				}
+				num2++;
+			}
+		}
+		if (taskNode.item == string.Empty || taskNode.item == null)
+		{
+			SpriteRenderer component2 = this.propObj.GetComponent<SpriteRenderer>();
+			if (component2 != null)
+			{
+				component2.sprite = null;
+			}
+		}
+		else if (taskNode.item == "item_1_1_1")
+		{
+			SpriteRenderer component3 = this.propObj.GetComponent<SpriteRenderer>();
+			if (component3 != null)
+			{
+				component3.sprite = this.propSprites[0];
+			}
+		}
+		// A node with no options ends here; options appear only when there are exactly two, and
+		// other counts show nothing.
+		if (taskNode.optionList.Count <= 0)
+		{
+			this.HideOptionsUI();
+			return;
+		}
+		if (taskNode.optionList.Count == 2)
+		{
+			this.option1Text.text = taskNode.optionList[0].ToString();
+			this.option2Text.text = taskNode.optionList[1].ToString();
+			this.ShowOptionsUI();
+			// While options are shown, the background and character are dimmed and the other
+			// buttons are disabled until ChooseOption restores them.
+			this.DarkenEnvironment();
+			this.DisableNonOptionsUIEffects();
+		}
+	}
+	private int GetTaskNodeState(GalgameSampleController.TaskNode taskNode)
+	{
+		return taskNode.state;
+	}
+	private void SetTaskNodeState(GalgameSampleController.TaskNode taskNode, int state)
+	{
+		if (taskNode != null)
+		{
+			taskNode.state = state;
+		}
+	}
+	private GalgameSampleController.TaskNode FindTaskNodeByIndex(int index)
+	{
+		for (int i = 0; i < this.listOfTaskNodes.Count; i++)
+		{
+			if (this.listOfTaskNodes[i].index == index)
+			{
+				return this.listOfTaskNodes[i];
+			}
+		}
+		return null;
+	}
+	private void EndDrama()
+	{
+		this.listOfTaskNodes.Clear();
+		this.HideAllUI();
+		this.HideAllCG();
+		this.HideTachie();
+		this.FadeOutBGM();
+	}
+	private void NetaDebug(string msg)
+	{
+		Debug.Log("Neta: " + msg);
+	}
+	/// <summary>
+	/// Positions are computed before the download starts, and buttons are found by GameObject name,
+	/// so renaming them in the scene silently drops their click handling.
+	/// </summary>
+	private void Start()
+	{
+		this.ResetUISize();
+		this.SetTalkUI();
+		base.StartCoroutine(this.GetScreenplayXML());
+		string[] array = new string[]
+		{
+			"name",
+			"conversation",
+			"option1",
+			"option2",
+			"CGTouch",
+			"skip"
+		};
+		string[] array2 = array;
+		for (int i = 0; i < array2.Length; i++)
+		{
+			string text = array2[i];
+			GameObject btnObj = GameObject.Find(text);
+			if (btnObj != null)
+			{
+				Button component = btnObj.GetComponent<Button>();
+				// btnObj is declared inside the loop, so each listener captures its own button.
+				component.onClick.AddListener(delegate
+				{
+					this.OnClick(btnObj);
+				});
+			}
+		}
+		// The array lengths are cached once here; resizing CG_Objs or propSprites after Start is
+		// not seen by the bounds checks.
+		this.numOfCGObj = ((this.CG_Objs == null) ? 0 : this.CG_Objs.Length);
+		this.HideAllCG();
+		this.EnableCGTouchScreen(false);
+		this.HideProp();
+		this.numOfPropSprites = ((this.propSprites == null) ? 0 : this.propSprites.Length);
+		this.HideOptionsUI();
+	}
+	private void Update()
+	{
+		this.UpdateTaskNode();
+		this.UpdateUIStatus();
+		this.UpdateBGM();
+	}
+	/// <summary>
+	/// Every size and offset is a fraction of the screen size; for example, on a 1080-pixel-high
+	/// screen option 1 sits 1080 / 17.24 ≈ 62.6 units below centre.
+	/// </summary>
+	private void ResetUISize()
+	{
+		int width = Screen.width;
+		int height = Screen.height;
+		RectTransform component = this.UI_Option1.GetComponent<RectTransform>();
+		component.localPosition = new Vector3(0f, (float)(-(float)height) / 17.24f, 0f);
+		component.sizeDelta = new Vector2((float)width / 2.56f, (float)height / 15.95f);
+		RectTransform component2 = this.UI_Option2.GetComponent<RectTransform>();
+		component2.localPosition = new Vector3(0f, (float)(-(float)height) / 6.71f, 0f);
+		component2.sizeDelta = component.sizeDelta;
+		RectTransform component3 = this.convUI.GetComponent<RectTransform>();
+		component3.localPosition = new Vector3(0f, (float)(-(float)height) / 1.48f, 0f);
+		component3.sizeDelta = new Vector2((float)width / 1.07f, (float)height / 6.71f);
+		RectTransform component4 = this.nameUI.GetComponent<RectTransform>();
+		component4.localPosition = new Vector3((float)(-(float)width) / 3.18f, (float)(-(float)height) / 1.82f, 0f);
+		component4.sizeDelta = new Vector2((float)width / 3.25f, (float)height / 19.94f);
+		RectTransform component5 = this.skipUI.GetComponent<RectTransform>();
+		component5.localPosition = new Vector3((float)width / 3.15f, (float)height / 2.28f, 0f);
+		// height / 20 is integer division, so the height is rounded down before the float
+		// conversion.
+		component5.sizeDelta = new Vector2((float)width / 4.22f, (float)(height / 20));
+		RectTransform component6 = this.talkOverUI.GetComponent<RectTransform>();
+		component6.localPosition = new Vector3((float)width / 2.32f, (float)(-(float)height) / 16.36f);
+		component6.sizeDelta = new Vector2((float)(height / 91), (float)(height / 91));
+		RectTransform component7 = this.chatText.GetComponent<RectTransform>();
+		component7.offsetMin = new Vector2((float)(width / 24), 0f);
+		component7.offsetMax = new Vector2((float)(width / 20), (float)(-width / 20));
+		this.chatText.fontSize = width / 24;
+		this.nameText.fontSize = this.chatText.fontSize;
+		RectTransform component8 = this.nameText.GetComponent<RectTransform>();
+		component8.offsetMin = new Vector2((float)(width / 24), 0f);
+		RectTransform component9 = this.CGTouchUI.GetComponent<RectTransform>();
+		component9.localPosition = new Vector3(0f, 0f);
+		component9.sizeDelta = new Vector2((float)width, (float)height);
+	}
+	private void PullDownConversationUI()
+	{
+		if (!(this.convUI != null) || !(this.nameUI != null))
+		{
+			return;
+		}
+		RectTransform component = this.convUI.GetComponent<RectTransform>();
+		RectTransform component2 = this.nameUI.GetComponent<RectTransform>();
+		// Moves 20 units per frame, so the speed depends on frame rate; the last step snaps
+		// exactly onto the hidden positions.
+		if (component.localPosition.y > this.hiddenConv_Y)
+		{
+			component.localPosition -= new Vector3(0f, 20f, 0f);
+			component2.localPosition -= new Vector3(0f, 20f, 0f);
+		}
+		else
+		{
+			component.localPosition = new Vector3(component.localPosition.x, this.hiddenConv_Y, 0f);
+			component2.localPosition = new Vector3(component2.localPosition.x, this.hiddenName_Y, 0f);
+			this.isUIPullingDown = false;
+		}
+	}
+	private void PullUpConversationUI()
+	{
+		if (!(this.convUI != null) || !(this.nameUI != null))
+		{
+			return;
+		}
+		RectTransform component = this.convUI.GetComponent<RectTransform>();
+		RectTransform component2 = this.nameUI.GetComponent<RectTransform>();
+		if (component.localPosition.y < this.shownConv_Y)
+		{
+			component.localPosition += new Vector3(0f, 20f, 0f);
+			component2.localPosition += new Vector3(0f, 20f, 0f);
+		}
+		else
+		{
+			component.localPosition = new Vector3(component.localPosition.x, this.shownConv_Y, 0f);
+			component2.localPosition = new Vector3(component2.localPosition.x, this.shownName_Y, 0f);
+			this.isUIPullingUp = false;
+		}
+	}
+	/// <summary>
+	/// Replaces the field defaults with values scaled to the screen, such as shownConv_Y = -1080 /
+	/// 2.54 ≈ -425.2 on a 1080-pixel-high screen.
+	/// </summary>
+	private void SetTalkUI()
+	{
+		float height = (float)Screen.height;
+		this.shownConv_Y = -height / 2.54f;
+		this.hiddenConv_Y = -height / 1.48f;
+		this.shownName_Y = -height / 3.56f;
+		this.hiddenName_Y = -height / 1.82f;
+	}
+	public void OnClick(GameObject sender)
+	{
+		string name;
+		switch (name = sender.name)
+		{
+		case "name":
+			break;
+		// Clicking the line advances only when the node has no options; with options pending, only
+		// an option button can advance.
+		case "conversation":
+			// currTaskNode is used here as a list position, while UpdateTaskNode treats it as a
+			// node index.
+			if (this.listOfTaskNodes[this.currTaskNode].optionList.Count <= 0)
+			{
+				this.SetTaskNodeState(this.listOfTaskNodes[this.currTaskNode], 3);
+				return;
+			}
+			break;
+		case "option1":
+			this.ChooseOption(this.listOfTaskNodes[this.currTaskNode], 0);
+			return;
+		case "option2":
+			this.ChooseOption(this.listOfTaskNodes[this.currTaskNode], 1);
+			return;
+		case "CGTouch":
+			this.HideAllCG();
+			this.SetTaskNodeState(this.listOfTaskNodes[this.currTaskNode], 3);
+			return;
+		case "skip":
+			// Skipping reloads scene 0 instead of running EndDrama.
+			Application.LoadLevel(0);
+			return;
+		default:
+			return;
+		}
+	}
+	private void ShowBG()
+	{
+		this.BG.SetActive(true);
+	}
+	private void HideBG()
+	{
+		this.BG.SetActive(false);
+	}
+	private void DarkenBG()
+	{
+		Renderer component = this.BG.GetComponent<Renderer>();
+		component.material.shader = Shader.Find("Diffuse");
+		component.material.SetColor("_Color", new Color(0.5f, 0.5f, 0.5f));
+	}
+	private void DarkenCharacter()
+	{
+		SpriteRenderer component = this.rightTachie.GetComponent<SpriteRenderer>();
+		if (component == null)
+		{
+			return;
+		}
+		component.color = new Color(0.5f, 0.5f, 0.5f);
+	}
+	private void DarkenEnvironment()
+	{
+		this.DarkenBG();
+		this.DarkenCharacter();
+	}
+	private void ResetBGBrightness()
+	{
+		Renderer component = this.BG.GetComponent<Renderer>();
+		component.material.shader = Shader.Find("Diffuse");
+		component.material.SetColor("_Color", new Color(1f, 1f, 1f));
+	}
+	private void ResetCharacterBrightness()
+	{
+		SpriteRenderer component = this.rightTachie.GetComponent<SpriteRenderer>();
+		if (component == null)
+		{
+			return;
+		}
+		component.color = new Color(1f, 1f, 1f);
+	}
+	private void ResetEnvironmentBrightness()
+	{
+		this.ResetBGBrightness();
+		this.ResetCharacterBrightness();
+	}
+	private void ShowUI()
+	{
+		if (this.UI_parent != null)
+		{
+			this.skipUI.SetActive(true);
+			this.isUIPullingUp = true;
+		}
+	}
+	private void HideAllUI()
+	{
+		if (this.UI_parent != null && this.UI_parent.activeInHierarchy)
+		{
+			this.skipUI.SetActive(false);
+			this.isUIPullingDown = true;
+		}
+	}
+	private void DisableNonOptionsUIEffects()
+	{
+		Button component = this.convUI.GetComponent<Button>();
+		if (component != null)
+		{
+			component.interactable = false;
+		}
+		Button component2 = this.nameUI.GetComponent<Button>();
+		if (component2 != null)
+		{
+			component2.interactable = false;
+		}
+		Button component3 = this.skipUI.GetComponent<Button>();
+		if (component3 != null)
+		{
+			component3.interactable = false;
+		}
+	}
+	private void EnableNonOptionsUIEffects()
+	{
+		Button component = this.convUI.GetComponent<Button>();
+		if (component != null)
+		{
+			component.interactable = true;
+		}
+		Button component2 = this.nameUI.GetComponent<Button>();
+		if (component2 != null)
+		{
+			component2.interactable = true;
+		}
+		Button component3 = this.skipUI.GetComponent<Button>();
+		if (component3 != null)
+		{
+			component3.interactable = true;
+		}
+	}
+	/// <summary>
+	/// State 3 marks a finished node and state 2 the running one; the first node is triggered
+	/// directly and never marked as 2.
+	/// </summary>
+	private void UpdateTaskNode()
+	{
+		// This flag is set by parsing, so the first node appears on the frame after the script has
+		// loaded.
+		if (this.isTriggerFirstTask)
+		{
+			this.TriggerTaskNode(this.listOfTaskNodes[0]);
+			this.isTriggerFirstTask = false;
+		}
+		if (this.listOfTaskNodes != null && this.listOfTaskNodes.Count > 0 && this.FindTaskNodeByIndex(this.currTaskNode) != null && this.GetTaskNodeState(this.FindTaskNodeByIndex(this.currTaskNode)) == 3)
+		{
+			// The next node is read by list position, then looked up by index; nextNode -1 ends
+			// the scene.
+			this.currTaskNode = this.listOfTaskNodes[this.currTaskNode].nextNode;
+			if (this.currTaskNode == -1)
+			{
+				this.EndDrama();
+			}
+			else
+			{
+				this.SetTaskNodeState(this.FindTaskNodeByIndex(this.currTaskNode), 2);
+				this.TriggerTaskNode(this.FindTaskNodeByIndex(this.currTaskNode));
+			}
+		}
+	}
+	private void UpdateUIStatus()
+	{
+		// Pulling down takes priority, so if both flags are set, the box finishes going down
+		// before it goes up.
+		if (this.isUIPullingDown)
+		{
+			this.PullDownConversationUI();
+			return;
+		}
+		if (this.isUIPullingUp)
+		{
+			this.PullUpConversationUI();
+		}
+	}
+	private void EnableCGTouchScreen(bool isEnable)
+	{
+		this.CGTouchUI.SetActive(isEnable);
+	}
+	private void ShowOptionsUI()
+	{
+		if (this.UI_Option1 != null && this.UI_Option2 != null)
+		{
+			this.UI_Option1.SetActive(true);
+			this.UI_Option2.SetActive(true);
+		}
+	}
+	private void HideOptionsUI()
+	{
+		if (this.UI_Option1 != null && this.UI_Option2 != null)
+		{
+			this.UI_Option1.SetActive(false);
+			this.UI_Option2.SetActive(false);
+		}
+	}
+	private void ChooseOption(GalgameSampleController.TaskNode taskNode, int optionIndex)
+	{
+		// The chosen branch replaces nextNode, and the next Update follows it because the state is
+		// set to 3.
+		taskNode.nextNode = taskNode.nextNodeList[optionIndex];
+		this.SetTaskNodeState(taskNode, 3);
+		this.HideOptionsUI();
+		this.ResetEnvironmentBrightness();
+		this.EnableNonOptionsUIEffects();
+	}
+	private void ShowCG(int indexOfCG)
+	{
+		if (this.CG_Objs != null)
+		{
+			if (indexOfCG < this.numOfCGObj)
+			{
+				if (this.CG_Objs[indexOfCG] != null)
+				{
+					this.CG_Objs[indexOfCG].SetActive(true);
+					this.HideTachie();
+					this.EnableCGTouchScreen(true);
+				}
+				return;
+			}
+		}
+	}
+	private bool IsPlayingCG()
+	{
+		if (this.CG_Objs == null)
+		{
+			return false;
+		}
+		for (int i = 0; i < this.numOfCGObj; i++)
+		{
+			if (this.CG_Objs[i] != null && this.CG_Objs[i].activeInHierarchy)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+	/// <summary>
+	/// Hiding CGs always brings the character back, even when it was hidden for another reason.
+	/// </summary>
+	private void HideAllCG()
+	{
+		if (this.CG_Objs != null)
+		{
+			for (int i = 0; i < this.numOfCGObj; i++)
+			{
+				if (this.CG_Objs[i] != null && this.CG_Objs[i].activeInHierarchy)
+				{
+					this.CG_Objs[i].SetActive(false);
+				}
+			}
+			this.ShowTachie();
+			this.EnableCGTouchScreen(false);
+		}
+	}
+	private void HideCG(int index)
+	{
+		if (this.CG_Objs != null)
+		{
+			if (index < this.numOfCGObj)
+			{
+				if (this.CG_Objs[index] != null)
+				{
+					this.CG_Objs[index].SetActive(false);
+					this.ShowTachie();
+					this.EnableCGTouchScreen(false);
+				}
+				return;
+			}
+		}
+	}
+	private void ShowTachie()
+	{
+		this.rightTachie.SetActive(true);
+	}
+	private void HideTachie()
+	{
+		this.rightTachie.SetActive(false);
+	}
+	private void SetProp(int index)
+	{
+		if (this.propSprites != null && index < this.numOfPropSprites && this.propSprites[index] != null)
+		{
+			SpriteRenderer component = this.propObj.GetComponent<SpriteRenderer>();
+			component.sprite = this.propSprites[index];
+		}
+	}
+	private void ShowProp()
+	{
+		if (this.propObj != null)
+		{
+			this.propObj.SetActive(true);
+		}
+	}
+	private void HideProp()
+	{
+		if (this.propObj != null)
+		{
+			this.propObj.SetActive(false);
+		}
+	}
+	private void StopAllBGM()
+	{
+		if (this.BGMs != null)
+		{
+			for (int i = 0; i < this.BGMs.Length; i++)
+			{
+				if (this.BGMs[i].isPlaying)
+				{
+					this.BGMs[i].Stop();
+				}
+			}
+		}
+	}
+	private void FadeOutBGM()
+	{
+		if (this.BGMs != null)
+		{
+			for (int i = 0; i < this.BGMs.Length; i++)
+			{
+				if (this.BGMs[i].isPlaying)
+				{
+					this.FadeOutBGMByIndex(i);
+				}
+			}
+		}
+	}
+	private void FadeOutBGMByIndex(int index)
+	{
+		// This checks the previous fading index, not the new one, against the array length.
+		if (index <= -1 || this.currFadingOutBGM >= this.BGMs.Length)
+		{
+			return;
+		}
+		this.isBGMFadingOut = true;
+		this.currFadingOutBGM = index;
+	}
+	/// <summary>
+	/// Lowers volume by 0.01 per frame, so a fade from 1 takes about 100 frames; the track keeps
+	/// playing silently afterwards and is not stopped.
+	/// </summary>
+	private void UpdateBGM()
+	{
+		if (this.currFadingOutBGM <= -1 || this.currFadingOutBGM >= this.BGMs.Length)
+		{
+			return;
+		}
+		if (this.isBGMFadingOut)
+		{
+			this.BGMs[this.currFadingOutBGM].volume -= 0.01f;
+			if (this.BGMs[this.currFadingOutBGM].volume <= 0f)
+			{
+				this.isBGMFadingOut = false;
+				this.currFadingOutBGM = -1;
+			}
+		}
+	}
+	/// <summary>
+	/// Polls once per frame until the request finishes; failed requests are not detected, and
+	/// whatever text was received is still stored and parsed.
+	/// </summary>
+	private IEnumerator GetScreenplayXML()
+	{
+		WWW www = new WWW(this.url);
+		while (!www.isDone)
+		{
+			yield return 0;
+		}
+		string tempdata = www.text;
+		JsonData tempJson = tempdata;
+		// The downloaded text is saved under the data path and read back by ParseScreenplayXML, so
+		// the file is the handoff between the two steps.
+		File.WriteAllText(Application.dataPath + "/DialogueTalk.json", tempJson.ToString(), Encoding.UTF8);
+		Debug.Log(tempJson);
+		this.ParseScreenplayXML();
+		yield break;
+	}
+	private void ParseScreenplayXML()
+	{
+		FileInfo fileInfo = new FileInfo(Application.dataPath + "/DialogueTalk.json");
+		StreamReader streamReader = new StreamReader(fileInfo.OpenRead(), Encoding.UTF8);
+		string text = streamReader.ReadToEnd();
+		GalgameSampleController.ModelJson modelJson = JsonUtility.FromJson<GalgameSampleController.ModelJson>(text);
+		// Only the last entry's content is kept; with an empty data list, TalkXML stays null.
+		for (int i = 0; i < modelJson.data.Count; i++)
+		{
+			this.TalkXML = modelJson.data[i].content;
+		}
+		XmlDocument xmlDocument = new XmlDocument();
+		// A null resolver stops external DTDs and entities from being fetched while the script is
+		// loaded.
+		xmlDocument.XmlResolver = null;
+		xmlDocument.LoadXml(this.TalkXML);
+		// The XML is saved and reloaded from streaming assets before parsing; the root element
+		// must be named TakeXml.
+		xmlDocument.Save(Application.streamingAssetsPath + "//TakeXml.xml");
+		Debug.Log(this.TalkXML);
+		XmlDocument xmlDocument2 = new XmlDocument();
+		xmlDocument2.XmlResolver = null;
+		xmlDocument2.Load(Application.streamingAssetsPath + "/TakeXml.xml");
+		Debug.Log(xmlDocument2 + string.Empty + 0);
+		Debug.Log(0);
+		Debug.Log(xmlDocument2.ChildNodes.Count);
+		XmlNodeList childNodes = xmlDocument2.SelectSingleNode("TakeXml").ChildNodes;
+		Debug.Log(childNodes.Count);
+		// Only children with type "task" become nodes; within them, every nested file or effect
+		// goes into the same field, so the last one read wins.
+		foreach (XmlElement xmlElement in childNodes)
+		{
+			if (xmlElement.GetAttribute("type") == "task")
+			{
+				GalgameSampleController.TaskNode taskNode = new GalgameSampleController.TaskNode();
+				foreach (XmlElement xmlElement2 in xmlElement.ChildNodes)
+				{
+					if (xmlElement2.GetAttribute("type") == "index")
+					{
+						// int.Parse throws on non-numeric index text, which stops parsing partway
+						// through.
+						taskNode.index = int.Parse(xmlElement2.InnerText);
+						Debug.Log(taskNode.index);
+					}
+					else if (xmlElement2.GetAttribute("type") == "name")
+					{
+						taskNode.name = xmlElement2.InnerText;
+					}
+					else if (xmlElement2.GetAttribute("type") == "character_pose")
+					{
+						foreach (XmlElement xmlElement3 in xmlElement2.ChildNodes)
+						{
+							if (xmlElement3.GetAttribute("type") == "effect")
+							{
+								taskNode.effect = xmlElement3.InnerText;
+							}
+							else if (xmlElement3.GetAttribute("type") == "file")
+							{
+								taskNode.file = xmlElement3.InnerText;
+							}
+						}
+					}
+					else if (xmlElement2.GetAttribute("type") == "character_face")
+					{
+						foreach (XmlElement xmlElement4 in xmlElement2.ChildNodes)
+						{
+							if (xmlElement4.GetAttribute("type") == "effect")
+							{
+								taskNode.effect = xmlElement4.InnerText;
+							}
+							else if (xmlElement4.GetAttribute("type") == "file")
+							{
+								taskNode.file = xmlElement4.InnerText;
+							}
+						}
+					}
+					else if (xmlElement2.GetAttribute("type") == "character_extra")
+					{
+						foreach (XmlElement xmlElement5 in xmlElement2.ChildNodes)
+						{
+							if (xmlElement5.GetAttribute("type") == "effect")
+							{
+								taskNode.effect = xmlElement5.InnerText;
+							}
+							else if (xmlElement5.GetAttribute("type") == "file")
+							{
+								taskNode.file = xmlElement5.InnerText;
+							}
+						}
+					}
+					else if (xmlElement2.GetAttribute("type") == "vol")
+					{
+						foreach (XmlElement xmlElement6 in xmlElement2.ChildNodes)
+						{
+							if (xmlElement6.GetAttribute("type") == "file")
+							{
+								taskNode.file = xmlElement6.InnerText;
+							}
+						}
+					}
+					else if (xmlElement2.GetAttribute("type") == "bgm")
+					{
+						foreach (XmlElement xmlElement7 in xmlElement2.ChildNodes)
+						{
+							if (xmlElement7.GetAttribute("type") == "file")
+							{
+								taskNode.file = xmlElement7.InnerText;
+							}
+						}
+					}
+					else if (xmlElement2.GetAttribute("type") == "CG")
+					{
+						foreach (XmlElement xmlElement8 in xmlElement2.ChildNodes)
+						{
+							if (xmlElement8.GetAttribute("type") == "effect")
+							{
+								taskNode.effect = xmlElement8.InnerText;
+							}
+							else if (xmlElement8.GetAttribute("type") == "file")
+							{
+								taskNode.file = xmlElement8.InnerText;
+							}
+						}
+					}
+					else if (xmlElement2.GetAttribute("type") == "background")
+					{
+						foreach (XmlElement xmlElement9 in xmlElement2.ChildNodes)
+						{
+							if (xmlElement9.GetAttribute("type") == "file")
+							{
+								taskNode.file = xmlElement9.InnerText;
+							}
+							else if (xmlElement9.GetAttribute("type") == "effect")
+							{
+								taskNode.effect = xmlElement9.InnerText;
+							}
+						}
+					}
+					else if (xmlElement2.GetAttribute("type") == "item")
+					{
+						foreach (XmlElement xmlElement10 in xmlElement2.ChildNodes)
+						{
+							if (xmlElement10.GetAttribute("type") == "file")
+							{
+								taskNode.file = xmlElement10.InnerText;
+							}
+							else if (xmlElement10.GetAttribute("type") == "effect")
+							{
+								taskNode.effect = xmlElement10.InnerText;
+							}
+						}
+					}
+					else if (xmlElement2.GetAttribute("type") == "talk")
+					{
+						foreach (XmlElement xmlElement11 in xmlElement2.ChildNodes)
+						{
+							if (xmlElement11.GetAttribute("type") == "text")
+							{
+								taskNode.text = xmlElement11.InnerText;
+							}
+							else if (xmlElement11.GetAttribute("type") == "effect")
+							{
+								taskNode.effect = xmlElement11.InnerText;
+							}
+						}
+					}
+					else if (xmlElement2.GetAttribute("type") == "undefined")
+					{
+						foreach (XmlElement xmlElement12 in xmlElement2.ChildNodes)
+						{
+							if (xmlElement12.GetAttribute("type") == "undefined")
+							{
+								taskNode.undefined = xmlElement12.InnerText;
+							}
+						}
+					}
+					else if (xmlElement2.GetAttribute("type") == "option")
+					{
+						foreach (XmlElement xmlElement13 in xmlElement2.ChildNodes)
+						{
+							if (xmlElement13.GetAttribute("type") == "undefined")
+							{
+								taskNode.undefined = xmlElement13.InnerText;
+							}
+						}
+					}
+				}
+				if (this.listOfTaskNodes.Count <= 0)
+				{
+					this.listOfTaskNodes = new List<GalgameSampleController.TaskNode>();
+				}
+				this.listOfTaskNodes.Add(taskNode);
+				this.taskNodeCount++;
+			}
+			// Set inside the loop, so even a script with no task elements raises the flag and
+			// UpdateTaskNode then reads element 0.
+			this.isTriggerFirstTask = true;
+		}
+	}
+	private void EnterCharacter(string character)
+	{
+		TachieModel component = this.rightTachie.GetComponent<TachieModel>();
+		if (component != null)
+		{
+			component.StartEntering();
+		}
+	}
+	private void ExitCharacter(string character)
+	{
+		TachieModel component = this.rightTachie.GetComponent<TachieModel>();
+		if (component != null)
+		{
+			component.StartExiting();
+		}
+	}
+	/// <summary>
+	/// A node starts in state 1 with nextNode -1, so a node that is never linked onward ends the
+	/// scene once finished.
+	/// </summary>
+	private class TaskNode
+	{
+		public int index;
+		public string effect;
+		public string file;
+		public string text;
+		public string chrEffect;
+		public string undefined;
+		public string bgdPic;
+		public string bgdEffect;
+		public string CGPic;
+		public string CGEffect;
+		public string chrPic;
+		public string name;
+		public string talkText;
+		public string talkEffect;
+		public string bgm;
+		public string item;
+		public List<string> optionList = new List<string>();
+		public int nextNode;
+		public int state;
+		public List<int> nextNodeList = new List<int>();
+		public TaskNode()
+		{
+			this.index = 0;
+			this.bgdPic = "bgd_1_1";
+			this.bgdEffect = string.Empty;
+			this.CGPic = string.Empty;
+			this.CGEffect = string.Empty;
+			this.chrPic = string.Empty;
+			this.chrEffect = string.Empty;
+			this.name = string.Empty;
+			this.talkText = string.Empty;
+			this.talkEffect = string.Empty;
+			this.bgm = string.Empty;
+			this.item = string.Empty;
+			this.state = 1;
+			this.nextNode = -1;
+			this.effect = string.Empty;
+			this.file = string.Empty;
+			this.text = string.Empty;
+			this.undefined = string.Empty;
+		}
+	}
+	[System.Serializable]
+	public class SkillScript
+	{
+		public string content;
+		public string extra;
+		public int level;
+		public string storyId;
+	}
+	/// <summary>
+	/// Shape of the downloaded JSON for JsonUtility; only the data list is read, and its entries
+	/// carry the XML script in content.
+	/// </summary>
+	[System.Serializable]
+	public class ModelJson
+	{
+		public string Data;
+		public List<GalgameSampleController.SkillScript> data;
+		public ModelJson()
+		{
+			this.data = new List<GalgameSampleController.SkillScript>();
+		}
+	}
+}
