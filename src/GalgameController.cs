@@ -167,7 +167,11 @@ public class GalgameController: MonoBehaviour
 	void Start()
 	{
 		ResetUISize ();
-		LoadScreenplay ("Screenplay.xml");
+		if (Application.platform == RuntimePlatform.Android) {
+			StartCoroutine (GetXML ());
+		} else {
+			LoadScreenplay ("Screenplay.xml");
+		}
 		System.Collections.Generic.List<string> buttonNameList = new System.Collections.Generic.List<string> ();
 		buttonNameList.Add ("name");
 		buttonNameList.Add ("conversation");
@@ -512,6 +516,7 @@ public class GalgameController: MonoBehaviour
 			yield return www;
 			ParseXml (www);
 		}
+		TriggerTask (listOfTasks [currTask]);
 	}
 
 	void ParseXml(WWW www)

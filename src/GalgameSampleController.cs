@@ -56,7 +56,7 @@ public class GalgameSampleController : MonoBehaviour
 	/// </summary>
 	private int currFadingOutBGM = -1;
 	private string TalkXML;
-	private string url = "http://dialogue.example/v2/story/find/all";
+	public string url = "http://dialogue.example/v2/story/find/all";
 	/// <summary>
 	/// Applies one node to the screen in a fixed order: CG or dialogue UI, character art, name,
 	/// line, music, prop, then options.
@@ -722,8 +722,8 @@ public class GalgameSampleController : MonoBehaviour
 		this.currFadingOutBGM = index;
 	}
 	/// <summary>
-	/// Lowers volume by 0.01 per frame, so a fade from 1 takes about 100 frames; the track keeps
-	/// playing silently afterwards and is not stopped.
+	/// Lowers volume by 0.01 per frame, so a fade from 1 takes about 100 frames; the track then
+	/// stops, so a later node naming it plays it again.
 	/// </summary>
 	private void UpdateBGM()
 	{
@@ -736,6 +736,7 @@ public class GalgameSampleController : MonoBehaviour
 			this.BGMs[this.currFadingOutBGM].volume -= 0.01f;
 			if (this.BGMs[this.currFadingOutBGM].volume <= 0f)
 			{
+				this.BGMs[this.currFadingOutBGM].Stop();
 				this.isBGMFadingOut = false;
 				this.currFadingOutBGM = -1;
 			}
@@ -789,8 +790,8 @@ public class GalgameSampleController : MonoBehaviour
 		Debug.Log(xmlDocument2.ChildNodes.Count);
 		XmlNodeList childNodes = xmlDocument2.SelectSingleNode("TakeXml").ChildNodes;
 		Debug.Log(childNodes.Count);
-		// Only children with type "task" become nodes; within them, every nested file or effect
-		// goes into the same field, so the last one read wins.
+		// Only children with type "task" become nodes; within them, the groups that
+		// TriggerTaskNode reads fill their own fields, and the others share file and effect.
 		foreach (XmlElement xmlElement in childNodes)
 		{
 			if (xmlElement.GetAttribute("type") == "task")
@@ -815,11 +816,11 @@ public class GalgameSampleController : MonoBehaviour
 						{
 							if (xmlElement3.GetAttribute("type") == "effect")
 							{
-								taskNode.effect = xmlElement3.InnerText;
+								taskNode.chrEffect = xmlElement3.InnerText;
 							}
 							else if (xmlElement3.GetAttribute("type") == "file")
 							{
-								taskNode.file = xmlElement3.InnerText;
+								taskNode.chrPic = xmlElement3.InnerText;
 							}
 						}
 					}
@@ -867,7 +868,7 @@ public class GalgameSampleController : MonoBehaviour
 						{
 							if (xmlElement7.GetAttribute("type") == "file")
 							{
-								taskNode.file = xmlElement7.InnerText;
+								taskNode.bgm = xmlElement7.InnerText;
 							}
 						}
 					}
@@ -881,7 +882,7 @@ public class GalgameSampleController : MonoBehaviour
 							}
 							else if (xmlElement8.GetAttribute("type") == "file")
 							{
-								taskNode.file = xmlElement8.InnerText;
+								taskNode.CGPic = xmlElement8.InnerText;
 							}
 						}
 					}
@@ -905,7 +906,7 @@ public class GalgameSampleController : MonoBehaviour
 						{
 							if (xmlElement10.GetAttribute("type") == "file")
 							{
-								taskNode.file = xmlElement10.InnerText;
+								taskNode.item = xmlElement10.InnerText;
 							}
 							else if (xmlElement10.GetAttribute("type") == "effect")
 							{
@@ -919,7 +920,7 @@ public class GalgameSampleController : MonoBehaviour
 						{
 							if (xmlElement11.GetAttribute("type") == "text")
 							{
-								taskNode.text = xmlElement11.InnerText;
+								taskNode.talkText = xmlElement11.InnerText;
 							}
 							else if (xmlElement11.GetAttribute("type") == "effect")
 							{
@@ -945,7 +946,19 @@ public class GalgameSampleController : MonoBehaviour
 							{
 								taskNode.undefined = xmlElement13.InnerText;
 							}
+							else if (xmlElement13.GetAttribute("type") == "text")
+							{
+								taskNode.optionList.Add(xmlElement13.InnerText);
+							}
+							else if (xmlElement13.GetAttribute("type") == "next")
+							{
+								taskNode.nextNodeList.Add(int.Parse(xmlElement13.InnerText));
+							}
 						}
+					}
+					else if (xmlElement2.GetAttribute("type") == "next")
+					{
+						taskNode.nextNode = int.Parse(xmlElement2.InnerText);
 					}
 				}
 				if (this.listOfTaskNodes.Count <= 0)

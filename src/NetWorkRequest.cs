@@ -10,7 +10,7 @@ public class NetWorkRequest : MonoBehaviour
 	/// <summary>
 	/// 将URL中的地址换成自己所需网址，此为手机端请求数据接口
 	/// </summary>
-	string url = "http://story-server.example/v2/kira/story/find/all";
+	public string url = "http://story-server.example/v2/kira/story/find/all";
 	void Start ()
 	{		
 		StartCoroutine(GetData());

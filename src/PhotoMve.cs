@@ -21,6 +21,8 @@ public class PhotoMve : MonoBehaviour {
         EasyTouch.On_PinchIn += new EasyTouch.PinchInHandler(On_PinchIn);
         EasyTouch.On_PinchOut -= new EasyTouch.PinchOutHandler(On_PinchOut);
         EasyTouch.On_PinchOut += new EasyTouch.PinchOutHandler(On_PinchOut);
+        EasyTouch.On_DragStart -= new EasyTouch.DragStartHandler(On_DragStart);
+        EasyTouch.On_DragStart += new EasyTouch.DragStartHandler(On_DragStart);
         EasyTouch.On_Drag -= new EasyTouch.DragHandler(On_Drag);
         EasyTouch.On_Drag += new EasyTouch.DragHandler(On_Drag);
     }
@@ -33,8 +35,8 @@ public class PhotoMve : MonoBehaviour {
 
     void UnsubscribeEvent()
     {
-        // On_DragStart is never subscribed in Awake, so deltaPosition stays at its last value
-        // (zero at first) and a drag snaps the touch point to the object position.
+        // On_DragStart records where the finger holds the picture, so a drag moves it by the
+        // finger's movement without snapping it under the finger.
         EasyTouch.On_DragStart -= new EasyTouch.DragStartHandler(On_DragStart);
         EasyTouch.On_Drag -= new EasyTouch.DragHandler(On_Drag);
     }

@@ -26,6 +26,10 @@ public class SuofangTouch : MonoBehaviour
  
     void Update()
     {
+        if (Input.touchCount < 2)
+        {
+            t = 0;
+        }
         if (Input.touchCount <= 0)
         {
             return;
@@ -58,8 +62,8 @@ public class SuofangTouch : MonoBehaviour
  
                 //记录两个手指的距离(长度)
                 curDist = Vector2.Distance(touch_0.position, touch_1.position);
-                // t is set only once, so lastDist is seeded on the first pinch only; a later pinch
-                // starts from the last distance of the previous one and can jump.
+                // t goes back to 0 whenever fewer than two fingers touch, so each pinch seeds
+                // lastDist on its own first two-finger frame and does not jump.
                 if (t == 0)
                 {
                     lastDist = curDist;
