@@ -122,20 +122,20 @@ namespace UnityEngine
 
 		public bool isDone {
 			get {
-				if (Time.frameCount == frame) {
-					return false;
-				}
-				try {
-					download.Wait ();
-				} catch (AggregateException e) {
-					Debug.LogException (e.InnerException);
-				}
-				return true;
+				return Time.frameCount != frame && ((IAsyncResult)download).AsyncWaitHandle.WaitOne ();
 			}
 		}
 
+		/// <summary>
+		/// Empty, with the failure logged, when the download failed.
+		/// </summary>
 		public string text {
-			get { return download.IsCompletedSuccessfully ? download.Result : string.Empty; }
+			get {
+				if (download.IsFaulted) {
+					Debug.LogException (download.Exception.InnerException);
+				}
+				return download.IsCompletedSuccessfully ? download.Result : string.Empty;
+			}
 		}
 	}
 
