@@ -27,9 +27,11 @@ public static class Program
 				Scenes.Sample (args [1], args.Length > 2 ? args [2] : "src");
 			} else {
 				Scenes.Network (args [1], args.Length > 2 ? args [2] : "src");
+				string saved = Application.dataPath + "/DialogueTalk.json";
+				DateTime before = File.GetLastWriteTimeUtc (saved);
 				Player.Frame ();
 				Player.Frame ();
-				Console.WriteLine ("wrote " + Application.dataPath + "/DialogueTalk.json, " + new FileInfo (Application.dataPath + "/DialogueTalk.json").Length + " bytes");
+				Console.WriteLine (File.GetLastWriteTimeUtc (saved) != before ? "wrote " + saved + ", " + new FileInfo (saved).Length + " bytes" : "left " + saved + " as it was");
 				return 0;
 			}
 			break;

@@ -210,11 +210,11 @@ public class GalgameController: MonoBehaviour
 	}
 	/// <summary>
 	/// At most one task is advanced per frame, so a run of instant steps such as name, enter and CG
-	/// takes one frame each.
+	/// takes one frame each. The task in the last slot has none after it to advance to.
 	/// </summary>
 	void Update()
 	{
-		if (null != listOfTasks [currTask]) {
+		if (currTask + 1 < listOfTasks.Length && null != listOfTasks [currTask]) {
 			if (GalgameGlobal.TASK_STT_FINISHED == GetTaskState (listOfTasks [currTask])) {
 				currTask++;
 				SetTaskState (listOfTasks [currTask], GalgameGlobal.TASK_STT_RUNNING);
@@ -305,7 +305,7 @@ public class GalgameController: MonoBehaviour
 		case GalgameGlobal.BUTTON_NAME:
 			break;
 		case GalgameGlobal.BUTTON_CHAT:
-			if (GalgameGlobal.TASK_BHV_CHAT == listOfTasks [currTask].behaviorIndex) {
+			if (null != listOfTasks [currTask] && GalgameGlobal.TASK_BHV_CHAT == listOfTasks [currTask].behaviorIndex) {
 				SetTaskState (listOfTasks [currTask], GalgameGlobal.TASK_STT_FINISHED);
 			}
 			break;
@@ -516,6 +516,7 @@ public class GalgameController: MonoBehaviour
 			yield return www;
 			ParseXml (www);
 		}
+		www.Dispose ();
 		TriggerTask (listOfTasks [currTask]);
 	}
 
@@ -600,7 +601,9 @@ public class GalgameController: MonoBehaviour
 		string fulfilledFilePath = Application.streamingAssetsPath + "/" + file;
 		// The file is read directly from disk, so this path works only where StreamingAssets is a
 		// real folder, unlike the WWW path used on Android.
-		screenplay.Load (XmlReader.Create (fulfilledFilePath, settings));
+		using (XmlReader reader = XmlReader.Create (fulfilledFilePath, settings)) {
+			screenplay.Load (reader);
+		}
 		XmlNodeList screenplayList;
 		screenplayList = screenplay.SelectSingleNode ("screenplay").ChildNodes;
 		foreach (XmlElement node in screenplayList) {

@@ -52,7 +52,7 @@ public class GalgameSampleController : MonoBehaviour
 	private List<GalgameSampleController.TaskNode> listOfTaskNodes = new List<GalgameSampleController.TaskNode>();
 	/// <summary>
 	/// -1 means no track is fading; only one track can fade at a time, so a newer fade request
-	/// replaces the older one.
+	/// stops the older track and replaces it.
 	/// </summary>
 	private int currFadingOutBGM = -1;
 	private string TalkXML;
@@ -156,9 +156,15 @@ public class GalgameSampleController : MonoBehaviour
 			while (num2 < this.BGMs.Length)
 			{
 				// The wanted track restarts at full volume only when it is silent, so repeating
-				// the same name across nodes keeps the music playing without a restart.
+				// the same name across nodes keeps the music playing without a restart; a fade of
+				// it is called off.
 				if (num2 == i)
 				{
+					if (this.currFadingOutBGM == num2)
+					{
+						this.currFadingOutBGM = -1;
+						this.BGMs[num2].volume = 1f;
+					}
 					if (!this.BGMs[num2].isPlaying)
 					{
 						this.BGMs[num2].volume = 1f;
@@ -187,6 +193,7 @@ public class GalgameSampleController : MonoBehaviour
 			{
 				component3.sprite = this.propSprites[0];
 			}
+			this.ShowProp();
 		}
 		// A node with no options ends here; options appear only when there are exactly two, and
 		// other counts show nothing.
@@ -393,7 +400,7 @@ public class GalgameSampleController : MonoBehaviour
 		case "conversation":
 			// currTaskNode is used here as a list position, while UpdateTaskNode treats it as a
 			// node index.
-			if (this.listOfTaskNodes[this.currTaskNode].optionList.Count <= 0)
+			if (this.currTaskNode > -1 && this.currTaskNode < this.listOfTaskNodes.Count && this.listOfTaskNodes[this.currTaskNode].optionList.Count <= 0)
 			{
 				this.SetTaskNodeState(this.listOfTaskNodes[this.currTaskNode], 3);
 				return;
@@ -718,6 +725,10 @@ public class GalgameSampleController : MonoBehaviour
 		{
 			return;
 		}
+		if (this.currFadingOutBGM > -1 && this.currFadingOutBGM != index)
+		{
+			this.BGMs[this.currFadingOutBGM].Stop();
+		}
 		this.isBGMFadingOut = true;
 		this.currFadingOutBGM = index;
 	}
@@ -743,8 +754,8 @@ public class GalgameSampleController : MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// Polls once per frame until the request finishes; failed requests are not detected, and
-	/// whatever text was received is still stored and parsed.
+	/// Polls once per frame until the request finishes; a failed request is logged, and nothing is
+	/// stored or parsed.
 	/// </summary>
 	private IEnumerator GetScreenplayXML()
 	{
@@ -753,7 +764,14 @@ public class GalgameSampleController : MonoBehaviour
 		{
 			yield return 0;
 		}
+		if (!string.IsNullOrEmpty(www.error))
+		{
+			Debug.Log(www.error);
+			www.Dispose();
+			yield break;
+		}
 		string tempdata = www.text;
+		www.Dispose();
 		JsonData tempJson = tempdata;
 		// The downloaded text is saved under the data path and read back by ParseScreenplayXML, so
 		// the file is the handoff between the two steps.
@@ -767,11 +785,17 @@ public class GalgameSampleController : MonoBehaviour
 		FileInfo fileInfo = new FileInfo(Application.dataPath + "/DialogueTalk.json");
 		StreamReader streamReader = new StreamReader(fileInfo.OpenRead(), Encoding.UTF8);
 		string text = streamReader.ReadToEnd();
+		streamReader.Close();
 		GalgameSampleController.ModelJson modelJson = JsonUtility.FromJson<GalgameSampleController.ModelJson>(text);
-		// Only the last entry's content is kept; with an empty data list, TalkXML stays null.
+		// Only the last entry's content is kept; with an empty data list, TalkXML stays null and
+		// there is nothing to load.
 		for (int i = 0; i < modelJson.data.Count; i++)
 		{
 			this.TalkXML = modelJson.data[i].content;
+		}
+		if (this.TalkXML == null)
+		{
+			return;
 		}
 		XmlDocument xmlDocument = new XmlDocument();
 		// A null resolver stops external DTDs and entities from being fetched while the script is
@@ -968,9 +992,8 @@ public class GalgameSampleController : MonoBehaviour
 				this.listOfTaskNodes.Add(taskNode);
 				this.taskNodeCount++;
 			}
-			// Set inside the loop, so even a script with no task elements raises the flag and
-			// UpdateTaskNode then reads element 0.
-			this.isTriggerFirstTask = true;
+			// Raised only once a task node is listed, since UpdateTaskNode then reads element 0.
+			this.isTriggerFirstTask = this.listOfTaskNodes.Count > 0;
 		}
 	}
 	private void EnterCharacter(string character)

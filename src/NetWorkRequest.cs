@@ -18,7 +18,8 @@ public class NetWorkRequest : MonoBehaviour
 	}
 	/// <summary>
 	/// Polls once per frame until the request completes. The body is then written as UTF-8 to
-	/// DialogueTalk.json under dataPath, overwriting any earlier file.
+	/// DialogueTalk.json under dataPath, overwriting any earlier file; a failed request is logged
+	/// and leaves that file as it was.
 	/// </summary>
 	IEnumerator GetData ()
 	{
@@ -27,7 +28,13 @@ public class NetWorkRequest : MonoBehaviour
 		while (!www.isDone){
 			yield return 0;
 		}
+		if (!string.IsNullOrEmpty(www.error)){
+			Debug.Log(www.error);
+			www.Dispose();
+			yield break;
+		}
 		string tempdata = www.text;
+		www.Dispose();
 		LitJson.JsonData data = tempdata;
 		File.WriteAllText(
 			Application.dataPath + "/DialogueTalk.json",

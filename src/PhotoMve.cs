@@ -33,6 +33,14 @@ public class PhotoMve : MonoBehaviour {
         UnsubscribeEvent();
     }
 
+    // Awake does not run again when the picture is enabled again, so the pinch handlers stay
+    // subscribed through OnDisable and are released here.
+    void OnDestroy()
+    {
+        EasyTouch.On_PinchIn -= new EasyTouch.PinchInHandler(On_PinchIn);
+        EasyTouch.On_PinchOut -= new EasyTouch.PinchOutHandler(On_PinchOut);
+    }
+
     void UnsubscribeEvent()
     {
         // On_DragStart records where the finger holds the picture, so a drag moves it by the
@@ -72,11 +80,12 @@ public class PhotoMve : MonoBehaviour {
     void On_PinchIn(Gesture gesture)
     {
         Debug.Log("5555555"+ isCanPinchIn);
-        Debug.Log(gesture.pickObject.name);
+        Debug.Log(gesture.pickObject != null ? gesture.pickObject.name : "nothing picked");
         if (gesture.pickObject == gameObject)
         {
-            // This flag holds the result of the previous Scope call, so once a check fails no
-            // pinch-in is tried until a drag or pinch-out passes Scope again.
+            // Scope first checks where the picture is now, so a pinch is tried whenever it lies
+            // within bounds: before any drag, and after a pinch that was undone.
+            Scope(true);
             if (isCanPinchIn == true)
             {
                 Debug.Log("666666666");
@@ -103,6 +112,7 @@ public class PhotoMve : MonoBehaviour {
         Debug.Log("sssss  " +isCanPinchOut);
         if (gesture.pickObject == gameObject)
         {
+            Scope(true);
             if (isCanPinchOut == true)
             {
                 Debug.Log("0000000");

@@ -104,9 +104,9 @@ public class ResolutionJson : MonoBehaviour
 
         //读取Json文本文件
         FileInfo fi = new FileInfo(Application.dataPath + "/DialogueTalk.json");
-        // The reader is never disposed, so the file handle stays open until it is collected.
         StreamReader reader = new StreamReader(fi.OpenRead(), Encoding.UTF8);
         string fileContext = reader.ReadToEnd();
+        reader.Close();
         ModelJson dataJson = JsonUtility.FromJson<ModelJson>(fileContext);
 
 
@@ -114,9 +114,13 @@ public class ResolutionJson : MonoBehaviour
         {
 
             // Each pass overwrites TalkXML, so only the content of the last entry is parsed; an
-            // empty data list leaves it null and LoadXml throws.
+            // empty data list leaves it null, with nothing to parse.
             TalkXML = dataJson.data[i].content;
             
+        }
+        if (TalkXML == null)
+        {
+            return;
         }
         //使用XML文档还原宣传存储的字符串
         XmlDocument MissionTalk = new XmlDocument();//实例化XmlDocument类
@@ -159,8 +163,8 @@ public class ResolutionJson : MonoBehaviour
                     }
                     else if (xe2.GetAttribute("type") == "character_pose")
                     {
-                        // All the media groups write into the same effect and file fields, so when
-                        // a task has several groups the one appearing last in the XML wins.
+                        // The media groups other than bgm and item write into the same effect and
+                        // file fields, so when a task has several the one appearing last wins.
                         foreach (XmlElement xe3 in xe2.ChildNodes)
                         {
                             if (xe3.GetAttribute("type") == "effect")
@@ -218,7 +222,7 @@ public class ResolutionJson : MonoBehaviour
                         {
                             if (xe3.GetAttribute("type") == "file")
                             {
-                                taskNode.file = xe3.InnerText;
+                                taskNode.bgm = xe3.InnerText;
                             }
                         }
                     }
@@ -256,7 +260,7 @@ public class ResolutionJson : MonoBehaviour
                         {
                             if (xe3.GetAttribute("type") == "file")
                             {
-                                taskNode.file = xe3.InnerText;
+                                taskNode.item = xe3.InnerText;
                             }
                             else if (xe3.GetAttribute("type") == "effect")
                             {
@@ -271,9 +275,7 @@ public class ResolutionJson : MonoBehaviour
                         {
                             if (xe3.GetAttribute("type") == "text")
                             {
-                                // Talk text goes into text; talkText, talkEffect, bgm, item,
-                                // optionList and nextNodeList are never filled here.
-                                taskNode.text = xe3.InnerText;
+                                taskNode.talkText = xe3.InnerText;
                             }
                             else if (xe3.GetAttribute("type") == "effect")
                             {
@@ -295,13 +297,25 @@ public class ResolutionJson : MonoBehaviour
                     {
                         foreach (XmlElement xe3 in xe2.ChildNodes)
                         {
-                            // An option group only sets undefined, overwriting any value from an
-                            // earlier undefined group.
+                            // An option group's undefined overwrites any value from an earlier
+                            // undefined group.
                             if (xe3.GetAttribute("type") == "undefined")
                             {
                                 taskNode.undefined = xe3.InnerText;
                             }
+                            else if (xe3.GetAttribute("type") == "text")
+                            {
+                                taskNode.optionList.Add(xe3.InnerText);
+                            }
+                            else if (xe3.GetAttribute("type") == "next")
+                            {
+                                taskNode.nextNodeList.Add(int.Parse(xe3.InnerText));
+                            }
                         }
+                    }
+                    else if (xe2.GetAttribute("type") == "next")
+                    {
+                        taskNode.nextNode = int.Parse(xe2.InnerText);
                     }
                 }
                 // The list is created at field declaration, so this only swaps one empty list for

@@ -17,7 +17,7 @@ public class TachieModel : MonoBehaviour
 	const float SPEED_ALPHA = 0.01f;
 
 	/// <summary>
-	/// index is static, so every Status instance, and every portrait, shares one state value.
+	/// Each portrait's Status holds its own state value.
 	/// </summary>
 	public class Status
 	{
@@ -38,7 +38,7 @@ public class TachieModel : MonoBehaviour
 		{
 			return index;
 		}
-		static int index = 0;
+		int index = 0;
 	}
 	int appearType;
 
@@ -192,7 +192,7 @@ public class TachieModel : MonoBehaviour
 			if (transform.position.y > START_Y) {
 				transform.position -= new Vector3 (0, SPEED_Y, 0);
 			} else {
-				transform.position = new Vector3 (transform.position.x, START_X, transform.position.z);
+				transform.position = new Vector3 (transform.position.x, START_Y, transform.position.z);
 				currentStatus.SetStatus(STATUS_TERMINATION);
 			}
 			break;

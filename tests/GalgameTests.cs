@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -76,6 +77,29 @@ public class GalgameTests
 		Player.Frame ();
 		Assert.Equal ("Mei", Scene.Text ("nameText"));
 		Assert.Equal ("Hello.", Scene.Text ("conversationText"));
+	}
+
+	[Fact]
+	public void AScreenplayThatFillsEverySlotEndsWithNoError ()
+	{
+		string data = Scene.NewData ();
+		File.WriteAllText (data + "/StreamingAssets/Screenplay.xml", "<screenplay><scene id=\"1\">"
+			+ string.Concat (Enumerable.Repeat ("<step type=\"name\">Mei</step>", 19)) + "<step type=\"end\"></step></scene></screenplay>");
+		Scenes.Galgame (data, false);
+		Assert.Equal (string.Empty, Scene.Logged (() => Scenes.Command ("frames 25")));
+		Assert.False (Scene.Active ("Canvas"));
+	}
+
+	[Fact]
+	public void OnlyThePortraitThatIsToldToEnterMoves ()
+	{
+		Scenes.Galgame (Scene.Src, false);
+		Scene.Get ("leftTachie").AddComponent<TachieModel> ();
+		Player.Frame ();
+		Scenes.Command ("click conversation");
+		Scenes.Command ("frames 70");
+		Assert.Equal (3.45f, Scene.Position ("rightTachie").x, 3);
+		Assert.Equal (10f, Scene.Position ("leftTachie").x, 3);
 	}
 
 	[Fact]

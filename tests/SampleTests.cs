@@ -67,6 +67,7 @@ public class SampleTests
 		Assert.False (Scene.Active ("CG0") || Scene.Active ("CGTouch"));
 		Assert.Equal ("A find.", Scene.Text ("conversationText"));
 		Assert.Equal ("item_1_1_1", Scene.Get ("prop").GetComponent<SpriteRenderer> ().sprite.name);
+		Assert.True (Scene.Active ("prop"));
 
 		Tap ("conversation");
 		Assert.Equal ("Park", Scene.Text ("option1Text"));
@@ -81,6 +82,22 @@ public class SampleTests
 		Tap ("conversation");
 		Assert.False (Scene.Active ("rightTachie"));
 		Assert.False (Scene.Active ("skip"));
+	}
+
+	[Fact]
+	public void MusicNamedWhileItFadesPlaysOnAndAFadeOfAllSilencesEveryTrack ()
+	{
+		Story ("0|||bgm_1_2|||One.|1", "1||||||Two.|2", "2|||bgm_1_2|||Three.|3", "3|||bgm_1_3|||Four.|4", "4||||||Five.|-1");
+		Tap ("conversation");
+		Tap ("conversation");
+		Scenes.Command ("frames 110");
+		Assert.True (Music ().isPlaying);
+		Assert.Equal (1f, Music ().volume);
+
+		Tap ("conversation");
+		Tap ("conversation");
+		Scenes.Command ("frames 110");
+		Assert.DoesNotContain (new[] { "BGM0", "BGM1", "BGM2" }, track => Scene.Get (track).GetComponent<AudioSource> ().isPlaying);
 	}
 
 	[Fact]

@@ -41,6 +41,22 @@ static class Scene
 	}
 
 	/// <summary>
+	/// What the scene logs, and the exceptions it logs, while run runs.
+	/// </summary>
+	public static string Logged (Action run)
+	{
+		StringWriter logged = new StringWriter ();
+		TextWriter standardOutput = Console.Out;
+		Console.SetOut (logged);
+		try {
+			run ();
+		} finally {
+			Console.SetOut (standardOutput);
+		}
+		return logged.ToString ().Replace ("\r", string.Empty);
+	}
+
+	/// <summary>
 	/// A new data folder with its StreamingAssets.
 	/// </summary>
 	public static string NewData ()

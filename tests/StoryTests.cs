@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Text;
 using UnityEngine;
@@ -25,16 +24,34 @@ public class StoryTests
 		File.WriteAllText (data + "/DialogueTalk.json", "{\"data\":[{\"content\":\"<TakeXml><n type='task'><n type='index'>1</n></n></TakeXml>\"},"
 			+ "{\"content\":\"<TakeXml><n type='task'><n type='index'>3</n></n><n type='other'><n type='index'>5</n></n>"
 			+ "<n type='task'><n type='index'>7</n></n></TakeXml>\"}]}");
-		StringWriter logged = new StringWriter ();
-		TextWriter standardOutput = Console.Out;
-		Console.SetOut (logged);
-		try {
+		Assert.Equal ("3\n7\n", Scene.Logged (() => {
 			Scenes.Resolution (data);
 			Player.Frame ();
-		} finally {
-			Console.SetOut (standardOutput);
-		}
-		Assert.Equal ("3\n7\n", logged.ToString ().Replace ("\r", string.Empty));
+		}));
 		Assert.Contains ("<n type=\"index\">7</n>", File.ReadAllText (data + "/StreamingAssets/TakeXml.xml"));
+	}
+
+	[Fact]
+	public void AStoryWithNoEntriesLeavesNothingToParse ()
+	{
+		string data = Scene.NewData ();
+		File.WriteAllText (data + "/DialogueTalk.json", "{\"data\":[]}");
+		Assert.Equal (string.Empty, Scene.Logged (() => {
+			Scenes.Resolution (data);
+			Player.Frame ();
+		}));
+	}
+
+	[Fact]
+	public void AFailedDownloadKeepsTheSavedStory ()
+	{
+		string data = Scene.NewData ();
+		File.WriteAllText (data + "/DialogueTalk.json", "saved");
+		Scenes.Network ("file://" + data + "/missing.json", data);
+		Scenes.Command ("frames 2");
+		Assert.Equal ("saved", File.ReadAllText (data + "/DialogueTalk.json"));
+		Scenes.Sample ("file://" + data + "/missing.json", data);
+		Scenes.Command ("frames 3");
+		Assert.Equal ("saved", File.ReadAllText (data + "/DialogueTalk.json"));
 	}
 }

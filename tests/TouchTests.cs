@@ -38,6 +38,32 @@ public class TouchTests
 	}
 
 	[Fact]
+	public void APinchWorksBeforeAnyDragAndAfterAnUndoneOne ()
+	{
+		Photo ("900 540 1020 540,899 540 1021 540");
+		Assert.Equal (2, Scene.Get ("Photo").transform.localScale.x, 3);
+		Scenes.Command ("touch 909 540 1011 540");
+		Assert.Equal (2, Scene.Get ("Photo").transform.localScale.x, 3);
+		Scenes.Command ("touch 910 540 1010 540");
+		Assert.Equal (1, Scene.Get ("Photo").transform.localScale.x, 3);
+	}
+
+	[Fact]
+	public void APinchOverNothingReachesOnlyTheLoadedPhotoAndThrowsNothing ()
+	{
+		Scenes.Photo ();
+		Scenes.Photo ();
+		Scene.Get ("Photo").GetComponent<Collider> ().size = new Vector3 (2, 2, 1);
+		string logged = Scene.Logged (() => {
+			Scenes.Command ("touch 100 100 300 100");
+			Scenes.Command ("touch 101 100 299 100");
+		});
+		// Each pinch-in handler first logs 5555555.
+		Assert.Single (logged.Split ('\n'), line => line.StartsWith ("5555555"));
+		Assert.DoesNotContain ("Exception", logged);
+	}
+
+	[Fact]
 	public void EachRawTouchPinchStartsFromItsOwnFirstFrame ()
 	{
 		Transform cube = Scenes.Touch ().transform;

@@ -109,7 +109,7 @@ namespace UnityEngine
 	/// Fetches http(s) for real and file:// from disk. It is never done in the frame that made it;
 	/// after that, isDone waits for the download to end.
 	/// </summary>
-	public class WWW
+	public class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient ();
 		readonly int frame = Time.frameCount;
@@ -124,6 +124,20 @@ namespace UnityEngine
 			get {
 				return Time.frameCount != frame && ((IAsyncResult)download).AsyncWaitHandle.WaitOne ();
 			}
+		}
+
+		/// <summary>
+		/// Why the download failed, or null.
+		/// </summary>
+		public string error {
+			get { return download.IsFaulted ? download.Exception.InnerException.Message : null; }
+		}
+
+		/// <summary>
+		/// Nothing native to release in this stand-in.
+		/// </summary>
+		public void Dispose ()
+		{
 		}
 
 		/// <summary>
