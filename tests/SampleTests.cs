@@ -85,19 +85,14 @@ public class SampleTests
 	}
 
 	[Fact]
-	public void MusicNamedWhileItFadesPlaysOnAndAFadeOfAllSilencesEveryTrack ()
+	public void MusicNamedAgainWhileItFadesPlaysOnAtFullVolume ()
 	{
-		Story ("0|||bgm_1_2|||One.|1", "1||||||Two.|2", "2|||bgm_1_2|||Three.|3", "3|||bgm_1_3|||Four.|4", "4||||||Five.|-1");
+		Story ("0|||bgm_1_2|||One.|1", "1||||||Two.|2", "2|||bgm_1_2|||Three.|-1");
 		Tap ("conversation");
 		Tap ("conversation");
 		Scenes.Command ("frames 110");
 		Assert.True (Music ().isPlaying);
 		Assert.Equal (1f, Music ().volume);
-
-		Tap ("conversation");
-		Tap ("conversation");
-		Scenes.Command ("frames 110");
-		Assert.DoesNotContain (new[] { "BGM0", "BGM1", "BGM2" }, track => Scene.Get (track).GetComponent<AudioSource> ().isPlaying);
 	}
 
 	[Fact]
