@@ -49,7 +49,7 @@ public class GalgameSampleController : MonoBehaviour
 	/// Node lookup by index scans this list, but advancing also indexes it by position, so the
 	/// script's index values are expected to match list positions starting at 0.
 	/// </summary>
-	private List<GalgameSampleController.TaskNode> listOfTaskNodes = new List<GalgameSampleController.TaskNode>();
+	private List<TaskNode> listOfTaskNodes = new List<TaskNode>();
 	/// <summary>
 	/// -1 means no track is fading; only one track can fade at a time, so a newer fade request
 	/// stops the older track and replaces it.
@@ -61,7 +61,7 @@ public class GalgameSampleController : MonoBehaviour
 	/// Applies one node to the screen in a fixed order: CG or dialogue UI, character art, name,
 	/// line, music, prop, then options.
 	/// </summary>
-	private void TriggerTaskNode(GalgameSampleController.TaskNode taskNode)
+	private void TriggerTaskNode(TaskNode taskNode)
 	{
 		if (taskNode == null)
 		{
@@ -204,8 +204,8 @@ public class GalgameSampleController : MonoBehaviour
 		}
 		if (taskNode.optionList.Count == 2)
 		{
-			this.option1Text.text = taskNode.optionList[0].ToString();
-			this.option2Text.text = taskNode.optionList[1].ToString();
+			this.option1Text.text = taskNode.optionList[0];
+			this.option2Text.text = taskNode.optionList[1];
 			this.ShowOptionsUI();
 			// While options are shown, the background and character are dimmed and the other
 			// buttons are disabled until ChooseOption restores them.
@@ -213,18 +213,18 @@ public class GalgameSampleController : MonoBehaviour
 			this.DisableNonOptionsUIEffects();
 		}
 	}
-	private int GetTaskNodeState(GalgameSampleController.TaskNode taskNode)
+	private int GetTaskNodeState(TaskNode taskNode)
 	{
 		return taskNode.state;
 	}
-	private void SetTaskNodeState(GalgameSampleController.TaskNode taskNode, int state)
+	private void SetTaskNodeState(TaskNode taskNode, int state)
 	{
 		if (taskNode != null)
 		{
 			taskNode.state = state;
 		}
 	}
-	private GalgameSampleController.TaskNode FindTaskNodeByIndex(int index)
+	private TaskNode FindTaskNodeByIndex(int index)
 	{
 		for (int i = 0; i < this.listOfTaskNodes.Count; i++)
 		{
@@ -304,39 +304,39 @@ public class GalgameSampleController : MonoBehaviour
 		int width = Screen.width;
 		int height = Screen.height;
 		RectTransform component = this.UI_Option1.GetComponent<RectTransform>();
-		component.localPosition = new Vector3(0f, (float)(-(float)height) / 17.24f, 0f);
-		component.sizeDelta = new Vector2((float)width / 2.56f, (float)height / 15.95f);
+		component.localPosition = new Vector3(0f, -height / 17.24f, 0f);
+		component.sizeDelta = new Vector2(width / 2.56f, height / 15.95f);
 		RectTransform component2 = this.UI_Option2.GetComponent<RectTransform>();
-		component2.localPosition = new Vector3(0f, (float)(-(float)height) / 6.71f, 0f);
+		component2.localPosition = new Vector3(0f, -height / 6.71f, 0f);
 		component2.sizeDelta = component.sizeDelta;
 		RectTransform component3 = this.convUI.GetComponent<RectTransform>();
-		component3.localPosition = new Vector3(0f, (float)(-(float)height) / 1.48f, 0f);
-		component3.sizeDelta = new Vector2((float)width / 1.07f, (float)height / 6.71f);
+		component3.localPosition = new Vector3(0f, -height / 1.48f, 0f);
+		component3.sizeDelta = new Vector2(width / 1.07f, height / 6.71f);
 		RectTransform component4 = this.nameUI.GetComponent<RectTransform>();
-		component4.localPosition = new Vector3((float)(-(float)width) / 3.18f, (float)(-(float)height) / 1.82f, 0f);
-		component4.sizeDelta = new Vector2((float)width / 3.25f, (float)height / 19.94f);
+		component4.localPosition = new Vector3(-width / 3.18f, -height / 1.82f, 0f);
+		component4.sizeDelta = new Vector2(width / 3.25f, height / 19.94f);
 		RectTransform component5 = this.skipUI.GetComponent<RectTransform>();
-		component5.localPosition = new Vector3((float)width / 3.15f, (float)height / 2.28f, 0f);
+		component5.localPosition = new Vector3(width / 3.15f, height / 2.28f, 0f);
 		// height / 20 is integer division, so the height is rounded down before the float
 		// conversion.
-		component5.sizeDelta = new Vector2((float)width / 4.22f, (float)(height / 20));
+		component5.sizeDelta = new Vector2(width / 4.22f, height / 20);
 		RectTransform component6 = this.talkOverUI.GetComponent<RectTransform>();
-		component6.localPosition = new Vector3((float)width / 2.32f, (float)(-(float)height) / 16.36f);
-		component6.sizeDelta = new Vector2((float)(height / 91), (float)(height / 91));
+		component6.localPosition = new Vector3(width / 2.32f, -height / 16.36f);
+		component6.sizeDelta = new Vector2(height / 91, height / 91);
 		RectTransform component7 = this.chatText.GetComponent<RectTransform>();
-		component7.offsetMin = new Vector2((float)(width / 24), 0f);
-		component7.offsetMax = new Vector2((float)(width / 20), (float)(-width / 20));
+		component7.offsetMin = new Vector2(width / 24, 0f);
+		component7.offsetMax = new Vector2(width / 20, -width / 20);
 		this.chatText.fontSize = width / 24;
 		this.nameText.fontSize = this.chatText.fontSize;
 		RectTransform component8 = this.nameText.GetComponent<RectTransform>();
-		component8.offsetMin = new Vector2((float)(width / 24), 0f);
+		component8.offsetMin = new Vector2(width / 24, 0f);
 		RectTransform component9 = this.CGTouchUI.GetComponent<RectTransform>();
 		component9.localPosition = new Vector3(0f, 0f);
-		component9.sizeDelta = new Vector2((float)width, (float)height);
+		component9.sizeDelta = new Vector2(width, height);
 	}
 	private void PullDownConversationUI()
 	{
-		if (!(this.convUI != null) || !(this.nameUI != null))
+		if (this.convUI == null || this.nameUI == null)
 		{
 			return;
 		}
@@ -358,7 +358,7 @@ public class GalgameSampleController : MonoBehaviour
 	}
 	private void PullUpConversationUI()
 	{
-		if (!(this.convUI != null) || !(this.nameUI != null))
+		if (this.convUI == null || this.nameUI == null)
 		{
 			return;
 		}
@@ -382,7 +382,7 @@ public class GalgameSampleController : MonoBehaviour
 	/// </summary>
 	private void SetTalkUI()
 	{
-		float height = (float)Screen.height;
+		float height = Screen.height;
 		this.shownConv_Y = -height / 2.54f;
 		this.hiddenConv_Y = -height / 1.48f;
 		this.shownName_Y = -height / 3.56f;
@@ -587,7 +587,7 @@ public class GalgameSampleController : MonoBehaviour
 			this.UI_Option2.SetActive(false);
 		}
 	}
-	private void ChooseOption(GalgameSampleController.TaskNode taskNode, int optionIndex)
+	private void ChooseOption(TaskNode taskNode, int optionIndex)
 	{
 		// The chosen branch replaces nextNode, and the next Update follows it because the state is
 		// set to 3.
@@ -786,7 +786,7 @@ public class GalgameSampleController : MonoBehaviour
 		StreamReader streamReader = new StreamReader(fileInfo.OpenRead(), Encoding.UTF8);
 		string text = streamReader.ReadToEnd();
 		streamReader.Close();
-		GalgameSampleController.ModelJson modelJson = JsonUtility.FromJson<GalgameSampleController.ModelJson>(text);
+		ModelJson modelJson = JsonUtility.FromJson<ModelJson>(text);
 		// Only the last entry's content is kept; with an empty data list, TalkXML stays null and
 		// there is nothing to load.
 		for (int i = 0; i < modelJson.data.Count; i++)
@@ -820,7 +820,7 @@ public class GalgameSampleController : MonoBehaviour
 		{
 			if (xmlElement.GetAttribute("type") == "task")
 			{
-				GalgameSampleController.TaskNode taskNode = new GalgameSampleController.TaskNode();
+				TaskNode taskNode = new TaskNode();
 				foreach (XmlElement xmlElement2 in xmlElement.ChildNodes)
 				{
 					if (xmlElement2.GetAttribute("type") == "index")
@@ -987,7 +987,7 @@ public class GalgameSampleController : MonoBehaviour
 				}
 				if (this.listOfTaskNodes.Count <= 0)
 				{
-					this.listOfTaskNodes = new List<GalgameSampleController.TaskNode>();
+					this.listOfTaskNodes = new List<TaskNode>();
 				}
 				this.listOfTaskNodes.Add(taskNode);
 				this.taskNodeCount++;
@@ -1076,10 +1076,10 @@ public class GalgameSampleController : MonoBehaviour
 	public class ModelJson
 	{
 		public string Data;
-		public List<GalgameSampleController.SkillScript> data;
+		public List<SkillScript> data;
 		public ModelJson()
 		{
-			this.data = new List<GalgameSampleController.SkillScript>();
+			this.data = new List<SkillScript>();
 		}
 	}
 }
