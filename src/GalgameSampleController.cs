@@ -95,22 +95,22 @@ public class GalgameSampleController : MonoBehaviour
 		{
 			// Unknown pose names keep the previous sprite, but the character is still made
 			// visible.
-			SpriteRenderer component = this.rightTachie.GetComponent<SpriteRenderer>();
+			SpriteRenderer tachieRenderer = this.rightTachie.GetComponent<SpriteRenderer>();
 			if (this.tachieSprites != null)
 			{
 				switch (taskNode.chrPic)
 				{
 				case "mei_1_1_1":
-					component.sprite = this.tachieSprites[0];
+					tachieRenderer.sprite = this.tachieSprites[0];
 					break;
 				case "mei_1_1_2":
-					component.sprite = this.tachieSprites[1];
+					tachieRenderer.sprite = this.tachieSprites[1];
 					break;
 				case "mei_1_1_3":
-					component.sprite = this.tachieSprites[2];
+					tachieRenderer.sprite = this.tachieSprites[2];
 					break;
 				case "mei_1_1_4":
-					component.sprite = this.tachieSprites[3];
+					tachieRenderer.sprite = this.tachieSprites[3];
 					break;
 				}
 				this.rightTachie.SetActive(true);
@@ -138,60 +138,60 @@ public class GalgameSampleController : MonoBehaviour
 		}
 		else
 		{
-			int i;
+			int bgmIndex;
 			switch (taskNode.bgm)
 			{
 			case "bgm_1_2":
-				i = 1;
+				bgmIndex = 1;
 				break;
 			case "bgm_1_3":
-				i = 2;
+				bgmIndex = 2;
 				break;
 			// Any unrecognised track name falls back to track 0.
 			default:
-				i = 0;
+				bgmIndex = 0;
 				break;
 			}
-			int num2 = 0;
-			while (num2 < this.BGMs.Length)
+			int i = 0;
+			while (i < this.BGMs.Length)
 			{
 				// The wanted track restarts at full volume only when it is silent, so repeating
 				// the same name across nodes keeps the music playing without a restart; a fade of
 				// it is called off.
-				if (num2 == i)
+				if (i == bgmIndex)
 				{
-					if (this.currFadingOutBGM == num2)
+					if (this.currFadingOutBGM == i)
 					{
 						this.currFadingOutBGM = -1;
-						this.BGMs[num2].volume = 1f;
+						this.BGMs[i].volume = 1f;
 					}
-					if (!this.BGMs[num2].isPlaying)
+					if (!this.BGMs[i].isPlaying)
 					{
-						this.BGMs[num2].volume = 1f;
-						this.BGMs[num2].Play();
+						this.BGMs[i].volume = 1f;
+						this.BGMs[i].Play();
 					}
 				}
-				else if (this.BGMs[num2].isPlaying)
+				else if (this.BGMs[i].isPlaying)
 				{
-					this.FadeOutBGMByIndex(num2);
+					this.FadeOutBGMByIndex(i);
 				}
-				num2++;
+				i++;
 			}
 		}
 		if (taskNode.item == string.Empty || taskNode.item == null)
 		{
-			SpriteRenderer component2 = this.propObj.GetComponent<SpriteRenderer>();
-			if (component2 != null)
+			SpriteRenderer propRenderer = this.propObj.GetComponent<SpriteRenderer>();
+			if (propRenderer != null)
 			{
-				component2.sprite = null;
+				propRenderer.sprite = null;
 			}
 		}
 		else if (taskNode.item == "item_1_1_1")
 		{
-			SpriteRenderer component3 = this.propObj.GetComponent<SpriteRenderer>();
-			if (component3 != null)
+			SpriteRenderer propRenderer = this.propObj.GetComponent<SpriteRenderer>();
+			if (propRenderer != null)
 			{
-				component3.sprite = this.propSprites[0];
+				propRenderer.sprite = this.propSprites[0];
 			}
 			this.ShowProp();
 		}
@@ -256,7 +256,7 @@ public class GalgameSampleController : MonoBehaviour
 		this.ResetUISize();
 		this.SetTalkUI();
 		base.StartCoroutine(this.GetScreenplayXML());
-		string[] array = new string[]
+		string[] buttonNames = new string[]
 		{
 			"name",
 			"conversation",
@@ -265,16 +265,14 @@ public class GalgameSampleController : MonoBehaviour
 			"CGTouch",
 			"skip"
 		};
-		string[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		foreach (string btnName in buttonNames)
 		{
-			string text = array2[i];
-			GameObject btnObj = GameObject.Find(text);
+			GameObject btnObj = GameObject.Find(btnName);
 			if (btnObj != null)
 			{
-				Button component = btnObj.GetComponent<Button>();
+				Button btnObjCtrl = btnObj.GetComponent<Button>();
 				// btnObj is declared inside the loop, so each listener captures its own button.
-				component.onClick.AddListener(delegate
+				btnObjCtrl.onClick.AddListener(delegate
 				{
 					this.OnClick(btnObj);
 				});
@@ -303,36 +301,36 @@ public class GalgameSampleController : MonoBehaviour
 	{
 		int width = Screen.width;
 		int height = Screen.height;
-		RectTransform component = this.UI_Option1.GetComponent<RectTransform>();
-		component.localPosition = new Vector3(0f, -height / 17.24f, 0f);
-		component.sizeDelta = new Vector2(width / 2.56f, height / 15.95f);
-		RectTransform component2 = this.UI_Option2.GetComponent<RectTransform>();
-		component2.localPosition = new Vector3(0f, -height / 6.71f, 0f);
-		component2.sizeDelta = component.sizeDelta;
-		RectTransform component3 = this.convUI.GetComponent<RectTransform>();
-		component3.localPosition = new Vector3(0f, -height / 1.48f, 0f);
-		component3.sizeDelta = new Vector2(width / 1.07f, height / 6.71f);
-		RectTransform component4 = this.nameUI.GetComponent<RectTransform>();
-		component4.localPosition = new Vector3(-width / 3.18f, -height / 1.82f, 0f);
-		component4.sizeDelta = new Vector2(width / 3.25f, height / 19.94f);
-		RectTransform component5 = this.skipUI.GetComponent<RectTransform>();
-		component5.localPosition = new Vector3(width / 3.15f, height / 2.28f, 0f);
+		RectTransform RTOption1 = this.UI_Option1.GetComponent<RectTransform>();
+		RTOption1.localPosition = new Vector3(0f, -height / 17.24f, 0f);
+		RTOption1.sizeDelta = new Vector2(width / 2.56f, height / 15.95f);
+		RectTransform RTOption2 = this.UI_Option2.GetComponent<RectTransform>();
+		RTOption2.localPosition = new Vector3(0f, -height / 6.71f, 0f);
+		RTOption2.sizeDelta = RTOption1.sizeDelta;
+		RectTransform RTConv = this.convUI.GetComponent<RectTransform>();
+		RTConv.localPosition = new Vector3(0f, -height / 1.48f, 0f);
+		RTConv.sizeDelta = new Vector2(width / 1.07f, height / 6.71f);
+		RectTransform RTName = this.nameUI.GetComponent<RectTransform>();
+		RTName.localPosition = new Vector3(-width / 3.18f, -height / 1.82f, 0f);
+		RTName.sizeDelta = new Vector2(width / 3.25f, height / 19.94f);
+		RectTransform RTSkip = this.skipUI.GetComponent<RectTransform>();
+		RTSkip.localPosition = new Vector3(width / 3.15f, height / 2.28f, 0f);
 		// height / 20 is integer division, so the height is rounded down before the float
 		// conversion.
-		component5.sizeDelta = new Vector2(width / 4.22f, height / 20);
-		RectTransform component6 = this.talkOverUI.GetComponent<RectTransform>();
-		component6.localPosition = new Vector3(width / 2.32f, -height / 16.36f);
-		component6.sizeDelta = new Vector2(height / 91, height / 91);
-		RectTransform component7 = this.chatText.GetComponent<RectTransform>();
-		component7.offsetMin = new Vector2(width / 24, 0f);
-		component7.offsetMax = new Vector2(width / 20, -width / 20);
+		RTSkip.sizeDelta = new Vector2(width / 4.22f, height / 20);
+		RectTransform RTNext = this.talkOverUI.GetComponent<RectTransform>();
+		RTNext.localPosition = new Vector3(width / 2.32f, -height / 16.36f);
+		RTNext.sizeDelta = new Vector2(height / 91, height / 91);
+		RectTransform RTChat = this.chatText.GetComponent<RectTransform>();
+		RTChat.offsetMin = new Vector2(width / 24, 0f);
+		RTChat.offsetMax = new Vector2(width / 20, -width / 20);
 		this.chatText.fontSize = width / 24;
 		this.nameText.fontSize = this.chatText.fontSize;
-		RectTransform component8 = this.nameText.GetComponent<RectTransform>();
-		component8.offsetMin = new Vector2(width / 24, 0f);
-		RectTransform component9 = this.CGTouchUI.GetComponent<RectTransform>();
-		component9.localPosition = new Vector3(0f, 0f);
-		component9.sizeDelta = new Vector2(width, height);
+		RectTransform RTNameText = this.nameText.GetComponent<RectTransform>();
+		RTNameText.offsetMin = new Vector2(width / 24, 0f);
+		RectTransform RTCGTouch = this.CGTouchUI.GetComponent<RectTransform>();
+		RTCGTouch.localPosition = new Vector3(0f, 0f);
+		RTCGTouch.sizeDelta = new Vector2(width, height);
 	}
 	private void PullDownConversationUI()
 	{
@@ -340,19 +338,19 @@ public class GalgameSampleController : MonoBehaviour
 		{
 			return;
 		}
-		RectTransform component = this.convUI.GetComponent<RectTransform>();
-		RectTransform component2 = this.nameUI.GetComponent<RectTransform>();
+		RectTransform RTConv = this.convUI.GetComponent<RectTransform>();
+		RectTransform RTName = this.nameUI.GetComponent<RectTransform>();
 		// Moves 20 units per frame, so the speed depends on frame rate; the last step snaps
 		// exactly onto the hidden positions.
-		if (component.localPosition.y > this.hiddenConv_Y)
+		if (RTConv.localPosition.y > this.hiddenConv_Y)
 		{
-			component.localPosition -= new Vector3(0f, 20f, 0f);
-			component2.localPosition -= new Vector3(0f, 20f, 0f);
+			RTConv.localPosition -= new Vector3(0f, 20f, 0f);
+			RTName.localPosition -= new Vector3(0f, 20f, 0f);
 		}
 		else
 		{
-			component.localPosition = new Vector3(component.localPosition.x, this.hiddenConv_Y, 0f);
-			component2.localPosition = new Vector3(component2.localPosition.x, this.hiddenName_Y, 0f);
+			RTConv.localPosition = new Vector3(RTConv.localPosition.x, this.hiddenConv_Y, 0f);
+			RTName.localPosition = new Vector3(RTName.localPosition.x, this.hiddenName_Y, 0f);
 			this.isUIPullingDown = false;
 		}
 	}
@@ -362,17 +360,17 @@ public class GalgameSampleController : MonoBehaviour
 		{
 			return;
 		}
-		RectTransform component = this.convUI.GetComponent<RectTransform>();
-		RectTransform component2 = this.nameUI.GetComponent<RectTransform>();
-		if (component.localPosition.y < this.shownConv_Y)
+		RectTransform RTConv = this.convUI.GetComponent<RectTransform>();
+		RectTransform RTName = this.nameUI.GetComponent<RectTransform>();
+		if (RTConv.localPosition.y < this.shownConv_Y)
 		{
-			component.localPosition += new Vector3(0f, 20f, 0f);
-			component2.localPosition += new Vector3(0f, 20f, 0f);
+			RTConv.localPosition += new Vector3(0f, 20f, 0f);
+			RTName.localPosition += new Vector3(0f, 20f, 0f);
 		}
 		else
 		{
-			component.localPosition = new Vector3(component.localPosition.x, this.shownConv_Y, 0f);
-			component2.localPosition = new Vector3(component2.localPosition.x, this.shownName_Y, 0f);
+			RTConv.localPosition = new Vector3(RTConv.localPosition.x, this.shownConv_Y, 0f);
+			RTName.localPosition = new Vector3(RTName.localPosition.x, this.shownName_Y, 0f);
 			this.isUIPullingUp = false;
 		}
 	}
@@ -390,8 +388,7 @@ public class GalgameSampleController : MonoBehaviour
 	}
 	public void OnClick(GameObject sender)
 	{
-		string name;
-		switch (name = sender.name)
+		switch (sender.name)
 		{
 		case "name":
 			break;
@@ -434,18 +431,18 @@ public class GalgameSampleController : MonoBehaviour
 	}
 	private void DarkenBG()
 	{
-		Renderer component = this.BG.GetComponent<Renderer>();
-		component.material.shader = Shader.Find("Diffuse");
-		component.material.SetColor("_Color", new Color(0.5f, 0.5f, 0.5f));
+		Renderer bgRenderer = this.BG.GetComponent<Renderer>();
+		bgRenderer.material.shader = Shader.Find("Diffuse");
+		bgRenderer.material.SetColor("_Color", new Color(0.5f, 0.5f, 0.5f));
 	}
 	private void DarkenCharacter()
 	{
-		SpriteRenderer component = this.rightTachie.GetComponent<SpriteRenderer>();
-		if (component == null)
+		SpriteRenderer tachieRenderer = this.rightTachie.GetComponent<SpriteRenderer>();
+		if (tachieRenderer == null)
 		{
 			return;
 		}
-		component.color = new Color(0.5f, 0.5f, 0.5f);
+		tachieRenderer.color = new Color(0.5f, 0.5f, 0.5f);
 	}
 	private void DarkenEnvironment()
 	{
@@ -454,18 +451,18 @@ public class GalgameSampleController : MonoBehaviour
 	}
 	private void ResetBGBrightness()
 	{
-		Renderer component = this.BG.GetComponent<Renderer>();
-		component.material.shader = Shader.Find("Diffuse");
-		component.material.SetColor("_Color", new Color(1f, 1f, 1f));
+		Renderer bgRenderer = this.BG.GetComponent<Renderer>();
+		bgRenderer.material.shader = Shader.Find("Diffuse");
+		bgRenderer.material.SetColor("_Color", new Color(1f, 1f, 1f));
 	}
 	private void ResetCharacterBrightness()
 	{
-		SpriteRenderer component = this.rightTachie.GetComponent<SpriteRenderer>();
-		if (component == null)
+		SpriteRenderer tachieRenderer = this.rightTachie.GetComponent<SpriteRenderer>();
+		if (tachieRenderer == null)
 		{
 			return;
 		}
-		component.color = new Color(1f, 1f, 1f);
+		tachieRenderer.color = new Color(1f, 1f, 1f);
 	}
 	private void ResetEnvironmentBrightness()
 	{
@@ -490,38 +487,38 @@ public class GalgameSampleController : MonoBehaviour
 	}
 	private void DisableNonOptionsUIEffects()
 	{
-		Button component = this.convUI.GetComponent<Button>();
-		if (component != null)
+		Button convButton = this.convUI.GetComponent<Button>();
+		if (convButton != null)
 		{
-			component.interactable = false;
+			convButton.interactable = false;
 		}
-		Button component2 = this.nameUI.GetComponent<Button>();
-		if (component2 != null)
+		Button nameButton = this.nameUI.GetComponent<Button>();
+		if (nameButton != null)
 		{
-			component2.interactable = false;
+			nameButton.interactable = false;
 		}
-		Button component3 = this.skipUI.GetComponent<Button>();
-		if (component3 != null)
+		Button skipButton = this.skipUI.GetComponent<Button>();
+		if (skipButton != null)
 		{
-			component3.interactable = false;
+			skipButton.interactable = false;
 		}
 	}
 	private void EnableNonOptionsUIEffects()
 	{
-		Button component = this.convUI.GetComponent<Button>();
-		if (component != null)
+		Button convButton = this.convUI.GetComponent<Button>();
+		if (convButton != null)
 		{
-			component.interactable = true;
+			convButton.interactable = true;
 		}
-		Button component2 = this.nameUI.GetComponent<Button>();
-		if (component2 != null)
+		Button nameButton = this.nameUI.GetComponent<Button>();
+		if (nameButton != null)
 		{
-			component2.interactable = true;
+			nameButton.interactable = true;
 		}
-		Button component3 = this.skipUI.GetComponent<Button>();
-		if (component3 != null)
+		Button skipButton = this.skipUI.GetComponent<Button>();
+		if (skipButton != null)
 		{
-			component3.interactable = true;
+			skipButton.interactable = true;
 		}
 	}
 	/// <summary>
@@ -674,8 +671,8 @@ public class GalgameSampleController : MonoBehaviour
 	{
 		if (this.propSprites != null && index < this.numOfPropSprites && this.propSprites[index] != null)
 		{
-			SpriteRenderer component = this.propObj.GetComponent<SpriteRenderer>();
-			component.sprite = this.propSprites[index];
+			SpriteRenderer SR = this.propObj.GetComponent<SpriteRenderer>();
+			SR.sprite = this.propSprites[index];
 		}
 	}
 	private void ShowProp()
@@ -778,7 +775,6 @@ public class GalgameSampleController : MonoBehaviour
 		File.WriteAllText(Application.dataPath + "/DialogueTalk.json", tempJson.ToString(), Encoding.UTF8);
 		Debug.Log(tempJson);
 		this.ParseScreenplayXML();
-		yield break;
 	}
 	private void ParseScreenplayXML()
 	{
@@ -797,192 +793,192 @@ public class GalgameSampleController : MonoBehaviour
 		{
 			return;
 		}
-		XmlDocument xmlDocument = new XmlDocument();
+		XmlDocument MissionTalk = new XmlDocument();
 		// A null resolver stops external DTDs and entities from being fetched while the script is
 		// loaded.
-		xmlDocument.XmlResolver = null;
-		xmlDocument.LoadXml(this.TalkXML);
+		MissionTalk.XmlResolver = null;
+		MissionTalk.LoadXml(this.TalkXML);
 		// The XML is saved and reloaded from streaming assets before parsing; the root element
 		// must be named TakeXml.
-		xmlDocument.Save(Application.streamingAssetsPath + "//TakeXml.xml");
+		MissionTalk.Save(Application.streamingAssetsPath + "//TakeXml.xml");
 		Debug.Log(this.TalkXML);
-		XmlDocument xmlDocument2 = new XmlDocument();
-		xmlDocument2.XmlResolver = null;
-		xmlDocument2.Load(Application.streamingAssetsPath + "/TakeXml.xml");
-		Debug.Log(xmlDocument2 + string.Empty + 0);
+		XmlDocument xmlDoc = new XmlDocument();
+		xmlDoc.XmlResolver = null;
+		xmlDoc.Load(Application.streamingAssetsPath + "/TakeXml.xml");
+		Debug.Log(xmlDoc + string.Empty + 0);
 		Debug.Log(0);
-		Debug.Log(xmlDocument2.ChildNodes.Count);
-		XmlNodeList childNodes = xmlDocument2.SelectSingleNode("TakeXml").ChildNodes;
-		Debug.Log(childNodes.Count);
+		Debug.Log(xmlDoc.ChildNodes.Count);
+		XmlNodeList nodeList = xmlDoc.SelectSingleNode("TakeXml").ChildNodes;
+		Debug.Log(nodeList.Count);
 		// Only children with type "task" become nodes; within them, the groups that
 		// TriggerTaskNode reads fill their own fields, and the others share file and effect.
-		foreach (XmlElement xmlElement in childNodes)
+		foreach (XmlElement xe1 in nodeList)
 		{
-			if (xmlElement.GetAttribute("type") == "task")
+			if (xe1.GetAttribute("type") == "task")
 			{
 				TaskNode taskNode = new TaskNode();
-				foreach (XmlElement xmlElement2 in xmlElement.ChildNodes)
+				foreach (XmlElement xe2 in xe1.ChildNodes)
 				{
-					if (xmlElement2.GetAttribute("type") == "index")
+					if (xe2.GetAttribute("type") == "index")
 					{
 						// int.Parse throws on non-numeric index text, which stops parsing partway
 						// through.
-						taskNode.index = int.Parse(xmlElement2.InnerText);
+						taskNode.index = int.Parse(xe2.InnerText);
 						Debug.Log(taskNode.index);
 					}
-					else if (xmlElement2.GetAttribute("type") == "name")
+					else if (xe2.GetAttribute("type") == "name")
 					{
-						taskNode.name = xmlElement2.InnerText;
+						taskNode.name = xe2.InnerText;
 					}
-					else if (xmlElement2.GetAttribute("type") == "character_pose")
+					else if (xe2.GetAttribute("type") == "character_pose")
 					{
-						foreach (XmlElement xmlElement3 in xmlElement2.ChildNodes)
+						foreach (XmlElement xe3 in xe2.ChildNodes)
 						{
-							if (xmlElement3.GetAttribute("type") == "effect")
+							if (xe3.GetAttribute("type") == "effect")
 							{
-								taskNode.chrEffect = xmlElement3.InnerText;
+								taskNode.chrEffect = xe3.InnerText;
 							}
-							else if (xmlElement3.GetAttribute("type") == "file")
+							else if (xe3.GetAttribute("type") == "file")
 							{
-								taskNode.chrPic = xmlElement3.InnerText;
+								taskNode.chrPic = xe3.InnerText;
 							}
 						}
 					}
-					else if (xmlElement2.GetAttribute("type") == "character_face")
+					else if (xe2.GetAttribute("type") == "character_face")
 					{
-						foreach (XmlElement xmlElement4 in xmlElement2.ChildNodes)
+						foreach (XmlElement xe3 in xe2.ChildNodes)
 						{
-							if (xmlElement4.GetAttribute("type") == "effect")
+							if (xe3.GetAttribute("type") == "effect")
 							{
-								taskNode.effect = xmlElement4.InnerText;
+								taskNode.effect = xe3.InnerText;
 							}
-							else if (xmlElement4.GetAttribute("type") == "file")
+							else if (xe3.GetAttribute("type") == "file")
 							{
-								taskNode.file = xmlElement4.InnerText;
+								taskNode.file = xe3.InnerText;
 							}
 						}
 					}
-					else if (xmlElement2.GetAttribute("type") == "character_extra")
+					else if (xe2.GetAttribute("type") == "character_extra")
 					{
-						foreach (XmlElement xmlElement5 in xmlElement2.ChildNodes)
+						foreach (XmlElement xe3 in xe2.ChildNodes)
 						{
-							if (xmlElement5.GetAttribute("type") == "effect")
+							if (xe3.GetAttribute("type") == "effect")
 							{
-								taskNode.effect = xmlElement5.InnerText;
+								taskNode.effect = xe3.InnerText;
 							}
-							else if (xmlElement5.GetAttribute("type") == "file")
+							else if (xe3.GetAttribute("type") == "file")
 							{
-								taskNode.file = xmlElement5.InnerText;
+								taskNode.file = xe3.InnerText;
 							}
 						}
 					}
-					else if (xmlElement2.GetAttribute("type") == "vol")
+					else if (xe2.GetAttribute("type") == "vol")
 					{
-						foreach (XmlElement xmlElement6 in xmlElement2.ChildNodes)
+						foreach (XmlElement xe3 in xe2.ChildNodes)
 						{
-							if (xmlElement6.GetAttribute("type") == "file")
+							if (xe3.GetAttribute("type") == "file")
 							{
-								taskNode.file = xmlElement6.InnerText;
+								taskNode.file = xe3.InnerText;
 							}
 						}
 					}
-					else if (xmlElement2.GetAttribute("type") == "bgm")
+					else if (xe2.GetAttribute("type") == "bgm")
 					{
-						foreach (XmlElement xmlElement7 in xmlElement2.ChildNodes)
+						foreach (XmlElement xe3 in xe2.ChildNodes)
 						{
-							if (xmlElement7.GetAttribute("type") == "file")
+							if (xe3.GetAttribute("type") == "file")
 							{
-								taskNode.bgm = xmlElement7.InnerText;
+								taskNode.bgm = xe3.InnerText;
 							}
 						}
 					}
-					else if (xmlElement2.GetAttribute("type") == "CG")
+					else if (xe2.GetAttribute("type") == "CG")
 					{
-						foreach (XmlElement xmlElement8 in xmlElement2.ChildNodes)
+						foreach (XmlElement xe3 in xe2.ChildNodes)
 						{
-							if (xmlElement8.GetAttribute("type") == "effect")
+							if (xe3.GetAttribute("type") == "effect")
 							{
-								taskNode.effect = xmlElement8.InnerText;
+								taskNode.effect = xe3.InnerText;
 							}
-							else if (xmlElement8.GetAttribute("type") == "file")
+							else if (xe3.GetAttribute("type") == "file")
 							{
-								taskNode.CGPic = xmlElement8.InnerText;
+								taskNode.CGPic = xe3.InnerText;
 							}
 						}
 					}
-					else if (xmlElement2.GetAttribute("type") == "background")
+					else if (xe2.GetAttribute("type") == "background")
 					{
-						foreach (XmlElement xmlElement9 in xmlElement2.ChildNodes)
+						foreach (XmlElement xe3 in xe2.ChildNodes)
 						{
-							if (xmlElement9.GetAttribute("type") == "file")
+							if (xe3.GetAttribute("type") == "file")
 							{
-								taskNode.file = xmlElement9.InnerText;
+								taskNode.file = xe3.InnerText;
 							}
-							else if (xmlElement9.GetAttribute("type") == "effect")
+							else if (xe3.GetAttribute("type") == "effect")
 							{
-								taskNode.effect = xmlElement9.InnerText;
+								taskNode.effect = xe3.InnerText;
 							}
 						}
 					}
-					else if (xmlElement2.GetAttribute("type") == "item")
+					else if (xe2.GetAttribute("type") == "item")
 					{
-						foreach (XmlElement xmlElement10 in xmlElement2.ChildNodes)
+						foreach (XmlElement xe3 in xe2.ChildNodes)
 						{
-							if (xmlElement10.GetAttribute("type") == "file")
+							if (xe3.GetAttribute("type") == "file")
 							{
-								taskNode.item = xmlElement10.InnerText;
+								taskNode.item = xe3.InnerText;
 							}
-							else if (xmlElement10.GetAttribute("type") == "effect")
+							else if (xe3.GetAttribute("type") == "effect")
 							{
-								taskNode.effect = xmlElement10.InnerText;
+								taskNode.effect = xe3.InnerText;
 							}
 						}
 					}
-					else if (xmlElement2.GetAttribute("type") == "talk")
+					else if (xe2.GetAttribute("type") == "talk")
 					{
-						foreach (XmlElement xmlElement11 in xmlElement2.ChildNodes)
+						foreach (XmlElement xe3 in xe2.ChildNodes)
 						{
-							if (xmlElement11.GetAttribute("type") == "text")
+							if (xe3.GetAttribute("type") == "text")
 							{
-								taskNode.talkText = xmlElement11.InnerText;
+								taskNode.talkText = xe3.InnerText;
 							}
-							else if (xmlElement11.GetAttribute("type") == "effect")
+							else if (xe3.GetAttribute("type") == "effect")
 							{
-								taskNode.effect = xmlElement11.InnerText;
+								taskNode.effect = xe3.InnerText;
 							}
 						}
 					}
-					else if (xmlElement2.GetAttribute("type") == "undefined")
+					else if (xe2.GetAttribute("type") == "undefined")
 					{
-						foreach (XmlElement xmlElement12 in xmlElement2.ChildNodes)
+						foreach (XmlElement xe3 in xe2.ChildNodes)
 						{
-							if (xmlElement12.GetAttribute("type") == "undefined")
+							if (xe3.GetAttribute("type") == "undefined")
 							{
-								taskNode.undefined = xmlElement12.InnerText;
+								taskNode.undefined = xe3.InnerText;
 							}
 						}
 					}
-					else if (xmlElement2.GetAttribute("type") == "option")
+					else if (xe2.GetAttribute("type") == "option")
 					{
-						foreach (XmlElement xmlElement13 in xmlElement2.ChildNodes)
+						foreach (XmlElement xe3 in xe2.ChildNodes)
 						{
-							if (xmlElement13.GetAttribute("type") == "undefined")
+							if (xe3.GetAttribute("type") == "undefined")
 							{
-								taskNode.undefined = xmlElement13.InnerText;
+								taskNode.undefined = xe3.InnerText;
 							}
-							else if (xmlElement13.GetAttribute("type") == "text")
+							else if (xe3.GetAttribute("type") == "text")
 							{
-								taskNode.optionList.Add(xmlElement13.InnerText);
+								taskNode.optionList.Add(xe3.InnerText);
 							}
-							else if (xmlElement13.GetAttribute("type") == "next")
+							else if (xe3.GetAttribute("type") == "next")
 							{
-								taskNode.nextNodeList.Add(int.Parse(xmlElement13.InnerText));
+								taskNode.nextNodeList.Add(int.Parse(xe3.InnerText));
 							}
 						}
 					}
-					else if (xmlElement2.GetAttribute("type") == "next")
+					else if (xe2.GetAttribute("type") == "next")
 					{
-						taskNode.nextNode = int.Parse(xmlElement2.InnerText);
+						taskNode.nextNode = int.Parse(xe2.InnerText);
 					}
 				}
 				if (this.listOfTaskNodes.Count <= 0)
@@ -998,18 +994,18 @@ public class GalgameSampleController : MonoBehaviour
 	}
 	private void EnterCharacter(string character)
 	{
-		TachieModel component = this.rightTachie.GetComponent<TachieModel>();
-		if (component != null)
+		TachieModel tm = this.rightTachie.GetComponent<TachieModel>();
+		if (tm != null)
 		{
-			component.StartEntering();
+			tm.StartEntering();
 		}
 	}
 	private void ExitCharacter(string character)
 	{
-		TachieModel component = this.rightTachie.GetComponent<TachieModel>();
-		if (component != null)
+		TachieModel tm = this.rightTachie.GetComponent<TachieModel>();
+		if (tm != null)
 		{
-			component.StartExiting();
+			tm.StartExiting();
 		}
 	}
 	/// <summary>
