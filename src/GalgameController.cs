@@ -50,7 +50,7 @@ public class GalgameController: MonoBehaviour
 	public GameObject leftTachie;
 
 	/// <summary>
-	/// One screenplay step. currState starts at 1, the same value as
+	/// One screenplay step. currState starts as
 	/// GalgameGlobal.TASK_STT_NOT_STARTED. arg1, arg2 and selectionNode are filled only by the
 	/// option constructor.
 	/// </summary>
@@ -58,19 +58,19 @@ public class GalgameController: MonoBehaviour
 	{
 		public Task()
 		{
-			currState = 1;
+			currState = GalgameGlobal.TASK_STT_NOT_STARTED;
 			behaviorIndex = 0;
 			argument = string.Empty;
 		} 
 		public Task(int behavior, string msg)
 		{
-			currState = 1;
+			currState = GalgameGlobal.TASK_STT_NOT_STARTED;
 			behaviorIndex = behavior;
 			argument = msg;
 		} 
 
 		public Task(int behavior, string msg1, string msg2, int node){
-			currState = 1;
+			currState = GalgameGlobal.TASK_STT_NOT_STARTED;
 			behaviorIndex = behavior;
 			argument = string.Empty;
 			arg1 = msg1;

@@ -399,7 +399,7 @@ public class GalgameSampleController : MonoBehaviour
 			// node index.
 			if (this.currTaskNode > -1 && this.currTaskNode < this.listOfTaskNodes.Count && this.listOfTaskNodes[this.currTaskNode].optionList.Count <= 0)
 			{
-				this.SetTaskNodeState(this.listOfTaskNodes[this.currTaskNode], 3);
+				this.SetTaskNodeState(this.listOfTaskNodes[this.currTaskNode], GalgameGlobal.TASK_STT_FINISHED);
 				return;
 			}
 			break;
@@ -411,7 +411,7 @@ public class GalgameSampleController : MonoBehaviour
 			return;
 		case "CGTouch":
 			this.HideAllCG();
-			this.SetTaskNodeState(this.listOfTaskNodes[this.currTaskNode], 3);
+			this.SetTaskNodeState(this.listOfTaskNodes[this.currTaskNode], GalgameGlobal.TASK_STT_FINISHED);
 			return;
 		case "skip":
 			// Skipping reloads scene 0 instead of running EndDrama.
@@ -534,7 +534,7 @@ public class GalgameSampleController : MonoBehaviour
 			this.TriggerTaskNode(this.listOfTaskNodes[0]);
 			this.isTriggerFirstTask = false;
 		}
-		if (this.listOfTaskNodes != null && this.listOfTaskNodes.Count > 0 && this.FindTaskNodeByIndex(this.currTaskNode) != null && this.GetTaskNodeState(this.FindTaskNodeByIndex(this.currTaskNode)) == 3)
+		if (this.listOfTaskNodes != null && this.listOfTaskNodes.Count > 0 && this.FindTaskNodeByIndex(this.currTaskNode) != null && this.GetTaskNodeState(this.FindTaskNodeByIndex(this.currTaskNode)) == GalgameGlobal.TASK_STT_FINISHED)
 		{
 			// The next node is read by list position, then looked up by index; nextNode -1 ends
 			// the scene.
@@ -545,7 +545,7 @@ public class GalgameSampleController : MonoBehaviour
 			}
 			else
 			{
-				this.SetTaskNodeState(this.FindTaskNodeByIndex(this.currTaskNode), 2);
+				this.SetTaskNodeState(this.FindTaskNodeByIndex(this.currTaskNode), GalgameGlobal.TASK_STT_RUNNING);
 				this.TriggerTaskNode(this.FindTaskNodeByIndex(this.currTaskNode));
 			}
 		}
@@ -589,7 +589,7 @@ public class GalgameSampleController : MonoBehaviour
 		// The chosen branch replaces nextNode, and the next Update follows it because the state is
 		// set to 3.
 		taskNode.nextNode = taskNode.nextNodeList[optionIndex];
-		this.SetTaskNodeState(taskNode, 3);
+		this.SetTaskNodeState(taskNode, GalgameGlobal.TASK_STT_FINISHED);
 		this.HideOptionsUI();
 		this.ResetEnvironmentBrightness();
 		this.EnableNonOptionsUIEffects();
@@ -1048,7 +1048,7 @@ public class GalgameSampleController : MonoBehaviour
 			this.talkEffect = string.Empty;
 			this.bgm = string.Empty;
 			this.item = string.Empty;
-			this.state = 1;
+			this.state = GalgameGlobal.TASK_STT_NOT_STARTED;
 			this.nextNode = -1;
 			this.effect = string.Empty;
 			this.file = string.Empty;

@@ -74,7 +74,7 @@ public class ResolutionJson : MonoBehaviour
             bgm = string.Empty;
             item = string.Empty;
             // A fresh node starts with state 1 and nextNode -1.
-            state = 1;
+            state = GalgameGlobal.TASK_STT_NOT_STARTED;
             nextNode = -1;
         }
     }
