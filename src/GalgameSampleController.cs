@@ -344,8 +344,8 @@ public class GalgameSampleController : MonoBehaviour
 		// exactly onto the hidden positions.
 		if (RTConv.localPosition.y > this.hiddenConv_Y)
 		{
-			RTConv.localPosition -= new Vector3(0f, 20f, 0f);
-			RTName.localPosition -= new Vector3(0f, 20f, 0f);
+			RTConv.localPosition -= new Vector3(0f, SPEED_OF_UI, 0f);
+			RTName.localPosition -= new Vector3(0f, SPEED_OF_UI, 0f);
 		}
 		else
 		{
@@ -364,8 +364,8 @@ public class GalgameSampleController : MonoBehaviour
 		RectTransform RTName = this.nameUI.GetComponent<RectTransform>();
 		if (RTConv.localPosition.y < this.shownConv_Y)
 		{
-			RTConv.localPosition += new Vector3(0f, 20f, 0f);
-			RTName.localPosition += new Vector3(0f, 20f, 0f);
+			RTConv.localPosition += new Vector3(0f, SPEED_OF_UI, 0f);
+			RTName.localPosition += new Vector3(0f, SPEED_OF_UI, 0f);
 		}
 		else
 		{
