@@ -555,7 +555,7 @@ public class GalgameController: MonoBehaviour
 					} else if (index1child.GetAttribute ("type") == "option") {
 						string op1 = string.Empty;
 						string op2 = string.Empty;
-						int opCount = 0;
+						int selectionNode = 0;
 						foreach (XmlElement child in index1child.ChildNodes) {
 							if (child.GetAttribute ("type") == "numOfOptions") {
 							} else if (child.GetAttribute ("type") == "Option1") {
@@ -563,10 +563,10 @@ public class GalgameController: MonoBehaviour
 							} else if (child.GetAttribute ("type") == "Option2") {
 								op2 = child.InnerText;
 							} else if (child.GetAttribute ("type") == "node") {
-								opCount = int.Parse (child.InnerText);
+								selectionNode = int.Parse (child.InnerText);
 							}
 						}
-						Task task = new Task (GalgameGlobal.TASK_BHV_OPTION, op1, op2, opCount);
+						Task task = new Task (GalgameGlobal.TASK_BHV_OPTION, op1, op2, selectionNode);
 						listOfTasks [taskCount] = task;
 						taskCount++;
 					} else if (index1child.GetAttribute ("type") == "CGshow") {
@@ -630,7 +630,7 @@ public class GalgameController: MonoBehaviour
 						int numOfOptions = 0;
 						string op1 = string.Empty;
 						string op2 = string.Empty;
-						int opCount = 0;
+						int selectionNode = 0;
 						foreach (XmlElement child in index1child.ChildNodes) {
 							if (child.GetAttribute ("type") == "numOfOptions") {
 								// int.Parse throws if the count is not an integer.
@@ -642,10 +642,10 @@ public class GalgameController: MonoBehaviour
 							} else if (child.GetAttribute ("type") == "node") {
 								// The node element becomes the task's selectionNode, which
 								// ChooseOption matches against GalgameGlobal.PLOT_CHOICE.
-								opCount = int.Parse (child.InnerText);
+								selectionNode = int.Parse (child.InnerText);
 							}
 						}
-						Task task = new Task (GalgameGlobal.TASK_BHV_OPTION, op1, op2, opCount);
+						Task task = new Task (GalgameGlobal.TASK_BHV_OPTION, op1, op2, selectionNode);
 						listOfTasks [taskCount] = task;
 						taskCount++;
 					} else if (index1child.GetAttribute ("type") == "CGshow") {
