@@ -1,6 +1,6 @@
-// The host's part of Unity for the game's scripts: builds each scene as ../shared/JOBS.md lays it
-// out, makes the input of each command and prints the scene's state. Unity itself is stood in for
-// by stubs/UnityEngine.
+// The host's part of Unity for the game's scripts: builds each scene with the objects its scripts
+// look for, makes the input of each command and prints the scene's state. Unity itself is stood in
+// for by stubs/UnityEngine.
 using System;
 using System.Collections.Generic;
 using System.IO;
